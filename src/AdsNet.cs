@@ -1,0 +1,10 @@
+/// <summary>
+/// Values are implicit from declaration order; reordering renumbers them.
+/// </summary>
+public enum AdsNet
+{
+	AdMob,
+	Tapjoy,
+	iAd,
+	Upsight
+}

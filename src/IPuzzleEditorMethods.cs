@@ -1,0 +1,5 @@
+public interface IPuzzleEditorMethods
+{
+    PuzzleData GetPuzzleData();
+    void RedefineElement (PuzzleElementData _elementData);
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class KeepUnderCameraBottom : MonoBehaviour 
+{
+	// Use this for initialization
+	void Start () 
+	{
+		float yPos = -1 * (Screen.height/2);
+		Vector3 worldPos = Camera.main.ScreenToWorldPoint(Vector3.zero);
+		transform.position = new Vector3 (0f, worldPos.y, transform.position.z);
+	}
+	
+	// Update is called once per frame
+	void Update () 
+	{
+		
+	}
+
+}

@@ -1,0 +1,5 @@
+public class LevelRoomUpdateParams
+{
+	public int currentPlayersCount;
+	public int maxPlayers;
+}

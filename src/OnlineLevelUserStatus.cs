@@ -1,0 +1,5 @@
+public class OnlineLevelUserStatus
+{
+	public string roomName;
+	public bool isMaster;
+}

@@ -1,0 +1,10 @@
+public enum ProcessTimeType
+{
+    /// <summary>
+    /// None is the first member, so it is the default value.
+    /// </summary>
+    None,
+    Prior,
+    Post,
+    Update
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Empty component with no behaviour yet.
+/// </summary>
+public class SkinColorController : MonoBehaviour
+{
+
+    public SkinColorController()
+    {
+    }
+
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}
