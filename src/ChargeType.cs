@@ -9,5 +9,9 @@ public enum ChargeType
     Underfined,
     None,
     In,
-    Out
+    Out,
+    /// <summary>
+    /// Other name of Underfined: an undecided side.
+    /// </summary>
+    Regular = Underfined
 }

@@ -6,5 +6,10 @@ public enum ConnectionType
     Underfined,
     None,
     Connected,
-    Disconnected
+    Disconnected,
+    /// <summary>
+    /// Other names of Underfined: the undecided sides that are turned into None before counting.
+    /// </summary>
+    Unconnected = Underfined,
+    Regular = Underfined
 }

@@ -13,6 +13,7 @@ public class LevelLoader_Files : CoreLevelLoader, ILevelLoader, ILevelSaver {
 	}
 
 	public void LoadLevel(int _lvlNum, Action<PuzzleData> returnDelegate) {
+		returnDelegate(LoadLevel(_lvlNum));
     }
 
 	public void SaveLevel(PuzzleData _puzzleData, int _lvlNum) {

@@ -16,7 +16,7 @@ public class LevelLoader_PlayerPrefs : CoreLevelLoader, ILevelLoader, ILevelSave
 	}
 
 	public void LoadLevel(int _lvlNum, Action<PuzzleData> returnDelegate) {
-
+		returnDelegate(LoadLevel(_lvlNum));
     }
 
 	public void SaveLevel(PuzzleData _puzzleData, int _lvlNum) {

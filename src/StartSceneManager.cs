@@ -27,7 +27,7 @@ public class StartSceneManager : MonoBehaviour {
 
 	//--Buttons methods
 	public void GoToLevelSelection(){
-		if (UserInfoManager.userInst.userData.firstLaunch) {
+		if (HubUserInfoManager.inst.userData.firstLaunch) {
 			LoadTutorial ();
 		}
 		else {

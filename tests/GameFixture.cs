@@ -1,0 +1,70 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Resets the engine stand-in and the game's static singletons, gives each test its own data folder
+/// (a copy of the host's assets), and starts the host's own scenes unpaced.
+/// </summary>
+public abstract class GameFixture : IDisposable
+{
+    protected readonly string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+    protected readonly StringWriter output = new StringWriter();
+    protected HostConsole host;
+
+    protected GameFixture()
+    {
+        EngineLoop.Reset();
+        foreach (Type t in typeof(HubUserInfoManager).Assembly.GetTypes())
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                if (!f.IsLiteral && !f.IsInitOnly && typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
+        UnityEngine.Random.InitState(7);
+        PlayerPrefs.filePath = Path.Combine(dataDir, "PlayerPrefs.json");
+        string levels = Path.Combine(dataDir, "Assets", "Resources", "Levels");
+        Directory.CreateDirectory(levels);
+        foreach (string file in Directory.GetFiles(Path.Combine(Scenes.DefaultAssetsPath, "Resources", "Levels")))
+            File.Copy(file, Path.Combine(levels, Path.GetFileName(file)));
+        Application.dataPath = Path.Combine(dataDir, "Assets");
+    }
+
+    /// <summary>Starts the game at the start scene, as the host does, and lets the logo pass.</summary>
+    protected void Launch()
+    {
+        host = new HostConsole(output);
+        host.Start();
+        Run(3);
+    }
+
+    protected void Run(float seconds) { host.Run(seconds); }
+
+    protected void Do(params string[] commands)
+    {
+        foreach (string command in commands) host.Execute(command);
+    }
+
+    protected string Show()
+    {
+        output.GetStringBuilder().Clear();
+        host.Show();
+        return output.ToString();
+    }
+
+    protected static T Active<T>() where T : class
+    {
+        foreach (GameObject go in EngineLoop.Objects)
+            if (go.activeInHierarchy && go.GetComponent<T>() != null) return go.GetComponent<T>();
+        return null;
+    }
+
+    public void Dispose()
+    {
+        Assert.Empty(EngineLoop.Errors);
+        EngineLoop.Reset();
+        PlayerPrefs.filePath = null;
+        try { Directory.Delete(dataDir, true); } catch (IOException) { }
+    }
+}
