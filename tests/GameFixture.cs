@@ -60,6 +60,33 @@ public abstract class GameFixture : IDisposable
         return null;
     }
 
+    protected static System.Collections.Generic.List<IPuzzleElement> Tiles()
+    {
+        System.Collections.Generic.List<IPuzzleElement> tiles = new System.Collections.Generic.List<IPuzzleElement>();
+        foreach (GameObject go in EngineLoop.Objects)
+            if (go.activeInHierarchy && go.GetComponent<IPuzzleElement>() != null) tiles.Add(go.GetComponent<IPuzzleElement>());
+        return tiles;
+    }
+
+    protected static bool Same(ConnectionType[] a, ConnectionType[] b)
+    {
+        for (int i = 0; i < a.Length; i++)
+            if (a[i] != b[i]) return false;
+        return true;
+    }
+
+    /// <summary>Taps every tile that differs from its solved connections until the level is over.</summary>
+    protected void SolveByTapping(Func<IPuzzleElement, ConnectionType[]> solved, Func<bool> over)
+    {
+        for (int pass = 0; pass < 4 && !over(); pass++)
+            foreach (IPuzzleElement tile in Tiles())
+            {
+                if (over()) return;
+                ConnectionType[] want = solved(tile);
+                if (want != null && !Same(tile.connections, want)) Do("tap " + tile.id.x + " " + tile.id.y);
+            }
+    }
+
     public void Dispose()
     {
         Assert.Empty(EngineLoop.Errors);
