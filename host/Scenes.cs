@@ -375,6 +375,7 @@ public static class Scenes
         thumbFrame.transform.SetParent(canvas.transform, false);
         GameObject thumb = Obj("Thumb", thumbFrame, false);
         RawImage thumbImage = thumb.AddComponent<RawImage>();
+        GameObject screenshotQuad = Obj("Screenshot", canvas);
         Overlay(canvas);
 
         GameObject ss = SceneScripts();
@@ -409,6 +410,9 @@ public static class Scenes
         EveryPlayLevel everyplay = Add<EveryPlayLevel>(svc, "Everyplay");
         everyplay.afterFinishDelay = 2;
         everyplay.thumbImage = thumbImage;
+        ScreenShot screenshot = Add<ScreenShot>(svc, "ScreenShot");
+        screenshot.screenShotMat = new Material();
+        screenshot.screensshotQuad = screenshotQuad;
     }
 
     // ---------------------------------------------------------------- Tutorial

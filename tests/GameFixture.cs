@@ -16,12 +16,32 @@ public abstract class GameFixture : IDisposable
     protected readonly StringWriter output = new StringWriter();
     protected HostConsole host;
 
+    /// <summary>What the game and the stand-ins printed.</summary>
+    protected readonly StringWriter log = new StringWriter();
+    static readonly TextWriter console = Console.Out;
+
+    /// <summary>The service stand-ins' statics start again as in a new process.</summary>
+    static void ResetStandIns()
+    {
+        foreach (Type t in typeof(PhotonNetwork).Assembly.GetTypes())
+        {
+            if (t.IsGenericTypeDefinition || (t.Namespace ?? "").StartsWith("UnityEngine")) continue;
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, null);
+            t.TypeInitializer?.Invoke(null, null);
+            if (t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(SA_Singleton<>))
+                t.BaseType.GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        }
+    }
+
     protected GameFixture()
     {
         EngineLoop.Reset();
         foreach (Type t in typeof(HubUserInfoManager).Assembly.GetTypes())
             foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                 if (!f.IsLiteral && !f.IsInitOnly && typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
+        ResetStandIns();
+        Console.SetOut(log);
         UnityEngine.Random.InitState(7);
         PlayerPrefs.filePath = Path.Combine(dataDir, "PlayerPrefs.json");
         string levels = Path.Combine(dataDir, "Assets", "Resources", "Levels");
@@ -89,6 +109,7 @@ public abstract class GameFixture : IDisposable
 
     public void Dispose()
     {
+        Console.SetOut(console);
         Assert.Empty(EngineLoop.Errors);
         EngineLoop.Reset();
         PlayerPrefs.filePath = null;
