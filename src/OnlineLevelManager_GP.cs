@@ -88,9 +88,9 @@ public class OnlineLevelManager_GP : MonoBehaviour, INetworkAdapter {
     // Use this for initialization
     public IEnumerator Start()
     {
-        // The handler is subscribed only after half a second, so packets arriving earlier are not
-        // handled.
-        yield return new WaitForSeconds(0.5f);
+        // The handler is subscribed on the next frame, before the other player can answer the
+        // scene-loaded message that PuzzleMulyplayerManager sends from its Start.
+        yield return null;
         //subscribing to google plya real time multiplayer network package recieving 
         GooglePlayRTM.ActionDataRecieved += OnGCDataReceived;
     }

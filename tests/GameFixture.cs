@@ -110,6 +110,7 @@ public abstract class GameFixture : IDisposable
     public void Dispose()
     {
         Console.SetOut(console);
+        GooglePlayRTM.Instance.LeaveRoom();
         Assert.Empty(EngineLoop.Errors);
         EngineLoop.Reset();
         PlayerPrefs.filePath = null;
