@@ -63,7 +63,11 @@ public abstract class GameFixture : IDisposable
 
     protected void Do(params string[] commands)
     {
-        foreach (string command in commands) host.Execute(command);
+        foreach (string command in commands)
+        {
+            host.Execute(command);
+            Assert.DoesNotContain("command failed", output.ToString());
+        }
     }
 
     protected string Show()

@@ -102,6 +102,9 @@ public class ServicesJobTests : GameFixture
         Do("press FriendInvitation.SendInvitation");
         Assert.Contains("Invitation was sent to 0 people", log.ToString());
         Assert.Contains("action=invitationSent", log.ToString());
+        Do("press SocialPlugin.TwitterShare", "press SocialPlugin.FacebookShare");
+        Assert.Contains("ShareInfo: shareType=twitter", log.ToString());
+        Assert.Contains("ShareInfo: shareType=facebook", log.ToString());
     }
 
     [Fact]
@@ -132,7 +135,7 @@ public class ServicesJobTests : GameFixture
         Assert.False(Everyplay.IsRecording());
         Assert.NotNull(Active<EveryPlayLevel>().thumbImage.texture);
 
-        Do("press EveryPlayLevel.ShowEveryPlay", "press SocialPlugin.TwitterShare");
+        Do("press EveryPlayLevel.ShowEveryPlay");
         Assert.Contains("Everyplay: sharing page shown", log.ToString());
         Do("set ScreenShot.takeShot true");
         Assert.True(Active<ScreenShot>().readySS);
