@@ -59,6 +59,14 @@ public abstract class GameFixture : IDisposable
         Run(3);
     }
 
+    /// <summary>From the start: the first press opens the tutorial, back to the menu, then a random board.</summary>
+    protected void OpenRandomSingle()
+    {
+        Do("press StartSceneManager.GoToRandomSingleGame", "wait 2", "press ScenesManager.LoadStartScene", "wait 2",
+            "press StartSceneManager.GoToRandomSingleGame", "wait 3");
+        Assert.Equal("Random Single", Application.loadedLevelName);
+    }
+
     protected void Run(float seconds) { host.Run(seconds); }
 
     protected void Do(params string[] commands)

@@ -9,6 +9,13 @@ using Xunit;
 /// <summary>The rules the jobs rest on: charge, shapes, tiers, countdown, finish, coins, rewards, bars, network packets.</summary>
 public class RuleTests : GameFixture
 {
+    static NonMonoSquarePuzzleElement DeadEnd()
+    {
+        NonMonoSquarePuzzleElement end = Plate(ConnectionType.Connected, ConnectionType.None, ConnectionType.None, ConnectionType.None);
+        end.elementType = new List<PuzzleElementType> { PuzzleElementType.DeadEnd_type };
+        return end;
+    }
+
     static NonMonoSquarePuzzleElement Plate(params ConnectionType[] connections)
     {
         return new NonMonoSquarePuzzleElement
@@ -100,8 +107,7 @@ public class RuleTests : GameFixture
         Launch();
         LevelCountDownStatistics stats = new GameObject("Statistics").AddComponent<LevelCountDownStatistics>();
         Run(0.1f);
-        NonMonoSquarePuzzleElement end = Plate(ConnectionType.Connected, ConnectionType.None, ConnectionType.None, ConnectionType.None);
-        end.elementType = new List<PuzzleElementType> { PuzzleElementType.DeadEnd_type };
+        NonMonoSquarePuzzleElement end = DeadEnd();
         List<FinishLevelResults> finished = new List<FinishLevelResults>();
         int warnings = 0;
         stats.finishLevel += r => finished.Add(r);
@@ -127,12 +133,7 @@ public class RuleTests : GameFixture
     {
         Launch();
         LevelStatistics stats = new GameObject("Statistics").AddComponent<LevelStatistics>();
-        IPuzzleElement[] ends = Enumerable.Range(0, 3).Select(i =>
-        {
-            NonMonoSquarePuzzleElement e = Plate(ConnectionType.Connected, ConnectionType.None, ConnectionType.None, ConnectionType.None);
-            e.elementType = new List<PuzzleElementType> { PuzzleElementType.DeadEnd_type };
-            return (IPuzzleElement)e;
-        }).ToArray();
+        IPuzzleElement[] ends = { DeadEnd(), DeadEnd(), DeadEnd() };
         List<FinishLevelResults> finished = new List<FinishLevelResults>();
         stats.finishLevel += r => finished.Add(r);
         stats.Initialize(ends);
@@ -150,8 +151,7 @@ public class RuleTests : GameFixture
     public void CoinsNeverGoBelowAPriceAndExtraTimeStopsAtTheLimit()
     {
         Launch();
-        Do("press StartSceneManager.GoToRandomSingleGame", "wait 2", "press ScenesManager.LoadStartScene", "wait 2",
-            "press StartSceneManager.GoToRandomSingleGame", "wait 3");
+        OpenRandomSingle();
         SingleGameShop shop = Active<SingleGameShop>();
         HubUserInfoManager.inst.userData._silver = 30;
         Assert.True(shop.IsAmountAvailable(30));
@@ -170,8 +170,7 @@ public class RuleTests : GameFixture
     public void RewardIsNeverBelowTheVideoRewardAmount()
     {
         Launch();
-        Do("press StartSceneManager.GoToRandomSingleGame", "wait 2", "press ScenesManager.LoadStartScene", "wait 2",
-            "press StartSceneManager.GoToRandomSingleGame", "wait 3");
+        OpenRandomSingle();
         PlayerAtionManager actions = Active<PlayerAtionManager>();
         actions.RewardVideoWatchCompleted(true, 10);
         Assert.Equal(150, HubUserInfoManager.inst.userData._silver);
@@ -194,8 +193,7 @@ public class RuleTests : GameFixture
 
         HubUserInfoManager.inst.userData._pointsTotal = 90;
         HubUserInfoManager.inst.userData._levelAchieved = 0;
-        Do("press StartSceneManager.GoToRandomSingleGame", "wait 2", "press ScenesManager.LoadStartScene", "wait 2",
-            "press StartSceneManager.GoToRandomSingleGame", "wait 3");
+        OpenRandomSingle();
         HubUserInfoManager.inst.WriteDownResult(new FinishLevelResults(true, 3, 30));
         Do("press FinishLevelScreenManager.ShowFinalResults", "wait 12");
         Assert.Equal("1 level: Apprentice", Active<FinishLevelScreenManager>().levelNameText.text);
@@ -267,8 +265,7 @@ public class RuleTests : GameFixture
     {
         OnlineLevelManager_GP adapter = OpenOnlineScene();
         OnlineLevelStatistics stats = Active<OnlineLevelStatistics>();
-        NonMonoSquarePuzzleElement end = Plate(ConnectionType.Connected, ConnectionType.None, ConnectionType.None, ConnectionType.None);
-        end.elementType = new List<PuzzleElementType> { PuzzleElementType.DeadEnd_type };
+        NonMonoSquarePuzzleElement end = DeadEnd();
         List<FinishLevelResults> finished = new List<FinishLevelResults>();
         stats.finishLevel = r => finished.Add(r);
         stats.Initialize(new IPuzzleElement[] { end });

@@ -5,12 +5,10 @@ using Xunit;
 /// <summary>In-level help, purchases, sign-in and leaderboard, invites, ads, recording, camera and sound.</summary>
 public class ServicesJobTests : GameFixture
 {
-    void OpenRandomSingle()
+    void LaunchRandomSingle()
     {
         Launch();
-        Do("press StartSceneManager.GoToRandomSingleGame", "wait 2", "press ScenesManager.LoadStartScene", "wait 2",
-            "press StartSceneManager.GoToRandomSingleGame", "wait 3");
-        Assert.Equal("Random Single", Application.loadedLevelName);
+        OpenRandomSingle();
         Assert.True(Active<LevelCountDownStatistics>().totalNodesNum > 0);
     }
 
@@ -22,7 +20,7 @@ public class ServicesJobTests : GameFixture
     [Fact]
     public void PaidSolverTurnsAWrongTileForCoinsOrOffersFunding()
     {
-        OpenRandomSingle();
+        LaunchRandomSingle();
         int wrong = WrongTiles();
         Do("press PlayerAtionManager.SolveElement", "wait 2");
         Assert.Equal(wrong - 1, WrongTiles());
@@ -45,7 +43,7 @@ public class ServicesJobTests : GameFixture
     [Fact]
     public void TimeOverGivesMoreTimeUpToTheLimitThenTheLevelIsLost()
     {
-        OpenRandomSingle();
+        LaunchRandomSingle();
         LevelCountDownStatistics stats = Active<LevelCountDownStatistics>();
         Run(stats.leftTime + 1);
         Assert.Contains("screens: Time Over", Show());
@@ -114,8 +112,7 @@ public class ServicesJobTests : GameFixture
         Do("press StartSceneManager.ShowMoreGames");
         Assert.Contains("Chartboost More Apps shown", log.ToString());
 
-        Do("press StartSceneManager.GoToRandomSingleGame", "wait 2", "press ScenesManager.LoadStartScene", "wait 2",
-            "press StartSceneManager.GoToRandomSingleGame", "wait 3");
+        OpenRandomSingle();
         LevelAdController ads = Active<LevelAdController>();
         ads.StartCoroutine(ads.DelayedAd());
         Run(1.1f);
@@ -125,7 +122,7 @@ public class ServicesJobTests : GameFixture
     [Fact]
     public void LevelIsRecordedAndSharedAndAScreenshotIsTaken()
     {
-        OpenRandomSingle();
+        LaunchRandomSingle();
         Assert.True(Everyplay.IsRecording());
         LevelCountDownStatistics stats = Active<LevelCountDownStatistics>();
         SolveByTapping(t => t.elData.correctConnections, () => stats.currentNodesNum == stats.totalNodesNum);

@@ -6,11 +6,6 @@ using Xunit;
 /// <summary>The single-player jobs, run as a player runs them through the host's commands.</summary>
 public class SinglePlayerJobTests : GameFixture
 {
-    bool Over<T>() where T : class, ILevelStatistics<IPuzzleElement>
-    {
-        return Active<FinishLevelScreenManager>() != null && Active<FinishLevelScreenManager>().UpperLabelText.text != "";
-    }
-
     [Fact]
     public void LaunchCreatesThePlayerAndASecondRunRestoresIt()
     {
@@ -39,10 +34,7 @@ public class SinglePlayerJobTests : GameFixture
     public void RandomSinglePuzzleIsPlayedToAWinAndTheNextBoardOpens()
     {
         Launch();
-        Do("press StartSceneManager.GoToRandomSingleGame", "wait 2");
-        Assert.Equal("Tutorial", Application.loadedLevelName);
-        Do("press ScenesManager.LoadStartScene", "wait 2", "press StartSceneManager.GoToRandomSingleGame", "wait 3");
-        Assert.Equal("Random Single", Application.loadedLevelName);
+        OpenRandomSingle();
         Assert.Equal(16, Tiles().Count);
 
         IPuzzleElement seed = Tiles().Find(t => t.elementType.Contains(PuzzleElementType.Seed));
@@ -115,8 +107,8 @@ public class SinglePlayerJobTests : GameFixture
     public void StoredLevelIsChosenPlayedAndWonAndTheBoardBubblesAway()
     {
         Launch();
-        Do("press StartSceneManager.GoToRandomSingleGame", "wait 2", "press ScenesManager.LoadStartScene", "wait 3");
-        Do("press StartSceneManager.GoToLevelSelection", "wait 2");
+        Do("press StartSceneManager.GoToRandomSingleGame", "wait 2", "press ScenesManager.LoadStartScene", "wait 3",
+            "press StartSceneManager.GoToLevelSelection", "wait 2");
         Assert.Equal("Level Selection", Application.loadedLevelName);
         string shown = Show();
         Assert.Contains("slot: Level 1\n", shown);
