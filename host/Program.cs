@@ -167,7 +167,7 @@ public class HostConsole
         List<string> screens = ActiveComponents().OfType<SceneElementShadow>().Select(s => s.name).ToList();
         if (screens.Count > 0) _out.WriteLine("screens: " + string.Join(", ", screens));
         foreach (Text t in ActiveComponents().OfType<Text>())
-            if (!string.IsNullOrEmpty(t.text)) _out.WriteLine("text " + Path(t.transform) + ": " + t.text);
+            if (!string.IsNullOrEmpty(t.text) && (t.transform.parent == null || t.transform.parent.GetComponent<UniversalSlotComponent>() == null)) _out.WriteLine("text " + Path(t.transform) + ": " + t.text);
         foreach (Image i in ActiveComponents().OfType<Image>())
             if (i.type == Image.Type.Filled) _out.WriteLine("bar " + Path(i.transform) + ": " + i.fillAmount.ToString("F2"));
         foreach (UniversalSlotComponent s in ActiveComponents().OfType<UniversalSlotComponent>())
