@@ -35,16 +35,26 @@ public static class Scenes
 
     public static void Register()
     {
-        EngineLoop.RegisterScene("Start", BuildStart);
-        EngineLoop.RegisterScene("Random Single", () => BuildSingle(false));
-        EngineLoop.RegisterScene("Custom Single", () => BuildSingle(true));
-        EngineLoop.RegisterScene("Tutorial", BuildTutorial);
-        EngineLoop.RegisterScene("Level Selection", BuildLevelSelection);
-        EngineLoop.RegisterScene("Level Play", BuildLevelPlay);
-        EngineLoop.RegisterScene("Level Edit", BuildLevelEdit);
-        EngineLoop.RegisterScene("Room Selection", BuildRoomSelection);
-        EngineLoop.RegisterScene("Random Online", BuildRandomOnline);
-        EngineLoop.RegisterScene("Shop", BuildShop);
+        Scene("Start", BuildStart);
+        Scene("Random Single", () => BuildSingle(false));
+        Scene("Custom Single", () => BuildSingle(true));
+        Scene("Tutorial", BuildTutorial);
+        Scene("Level Selection", BuildLevelSelection);
+        Scene("Level Play", BuildLevelPlay);
+        Scene("Level Edit", BuildLevelEdit);
+        Scene("Room Selection", BuildRoomSelection);
+        Scene("Random Online", BuildRandomOnline);
+        Scene("Shop", BuildShop);
+    }
+
+    /// <summary>Each scene starts with no button wiring of the scene before.</summary>
+    static void Scene(string name, Action builder)
+    {
+        EngineLoop.RegisterScene(name, () =>
+        {
+            ButtonWiring.Clear();
+            builder();
+        });
     }
 
     // ---------------------------------------------------------------- helpers
@@ -240,7 +250,6 @@ public static class Scenes
 
     static void BuildStart()
     {
-        ButtonWiring.Clear();
         if (IntersceneData.inst == null)
         {
             GameObject global = Obj("GLOBAL SCRIPTS", null);
@@ -345,7 +354,6 @@ public static class Scenes
 
     static void BuildSingle(bool custom)
     {
-        ButtonWiring.Clear();
         Templates t = BuildTemplates();
         Camera cam = MainCamera();
         SmoothCameraControl smooth = cam.gameObject.AddComponent<SmoothCameraControl>();
@@ -419,7 +427,6 @@ public static class Scenes
 
     static void BuildTutorial()
     {
-        ButtonWiring.Clear();
         Templates t = BuildTemplates();
         MainCamera();
         GameObject canvas = Canvas();
@@ -445,7 +452,6 @@ public static class Scenes
 
     static void BuildLevelSelection()
     {
-        ButtonWiring.Clear();
         Templates t = BuildTemplates();
         MainCamera();
         GameObject canvas = Canvas();
@@ -479,7 +485,6 @@ public static class Scenes
 
     static void BuildLevelPlay()
     {
-        ButtonWiring.Clear();
         Templates t = BuildTemplates();
         Camera cam = MainCamera();
         AudioSource audio = cam.gameObject.AddComponent<AudioSource>();
@@ -511,7 +516,6 @@ public static class Scenes
 
     static void BuildLevelEdit()
     {
-        ButtonWiring.Clear();
         Templates t = BuildTemplates();
         MainCamera();
         GameObject canvas = Canvas();
@@ -539,7 +543,6 @@ public static class Scenes
 
     static void BuildRoomSelection()
     {
-        ButtonWiring.Clear();
         Templates t = BuildTemplates();
         MainCamera();
         GameObject canvas = Canvas();
@@ -571,7 +574,6 @@ public static class Scenes
 
     static void BuildRandomOnline()
     {
-        ButtonWiring.Clear();
         Templates t = BuildTemplates();
         MainCamera();
         GameObject canvas = Canvas();
@@ -622,7 +624,6 @@ public static class Scenes
 
     static void BuildShop()
     {
-        ButtonWiring.Clear();
         MainCamera();
         GameObject canvas = Canvas();
         Overlay(canvas);

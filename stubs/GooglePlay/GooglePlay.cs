@@ -47,7 +47,6 @@ public class GooglePlayConnection : SA_Singleton<GooglePlayConnection>
 public class GooglePlayerTemplate
 {
     public string playerId;
-    public string name;
 }
 
 public enum GPBoardTimeSpan { TODAY, WEEK, ALL_TIME }
@@ -98,7 +97,7 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
     readonly Dictionary<string, GPLeaderBoard> _boards = new Dictionary<string, GPLeaderBoard>();
 
     /// <summary>One player per running copy of the game.</summary>
-    public GooglePlayerTemplate player = new GooglePlayerTemplate { playerId = "player" + Environment.ProcessId, name = "Player " + Environment.ProcessId };
+    public GooglePlayerTemplate player = new GooglePlayerTemplate { playerId = "player" + Environment.ProcessId };
     public List<string> deviceGoogleAccountList = new List<string>();
     public string loadedAuthToken = "";
 
@@ -195,7 +194,6 @@ public class GooglePurchaseTemplate
 
 public class GoogleProductTemplate
 {
-    public string SKU;
     public string Title;
 }
 
@@ -243,7 +241,7 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
     public void RetrieveProducDetails()
     {
         Inventory.Products.Clear();
-        foreach (string sku in _skus) Inventory.Products.Add(new GoogleProductTemplate { SKU = sku, Title = sku });
+        foreach (string sku in _skus) Inventory.Products.Add(new GoogleProductTemplate { Title = sku });
         ActionRetrieveProducsFinished(new BillingResult { isSuccess = true, message = "Inventory refreshed." });
     }
 

@@ -166,8 +166,6 @@ namespace UnityEngine
     {
         public static void Log(object message) { Console.WriteLine(message); }
 
-        public static void LogWarning(object message) { Console.WriteLine("WARNING: " + message); }
-
         public static void LogError(object message) { Console.WriteLine("ERROR: " + message); }
 
         public static void LogException(Exception e)
@@ -218,10 +216,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Set(key, value); }
 
         public static void SetFloat(string key, float value) { Set(key, value); }
-
-        public static bool HasKey(string key) { return _values.ContainsKey(key); }
-
-        public static void DeleteAll() { _values.Clear(); Save(); }
 
         static void Set(string key, object value)
         {

@@ -41,8 +41,6 @@ namespace UnityEngine
 
         public static void RegisterScene(string name, Action builder) { _scenes[name] = builder; }
 
-        public static bool HasScene(string name) { return _scenes.ContainsKey(name); }
-
         /// <summary>Forgets every object, coroutine and pending load; time starts again at 0.</summary>
         public static void Reset()
         {

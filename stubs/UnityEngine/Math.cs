@@ -48,8 +48,6 @@ namespace UnityEngine
 
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 
-        public Vector3(float x, float y) : this(x, y, 0) { }
-
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
         public static Vector3 up { get { return new Vector3(0, 1, 0); } }
@@ -113,7 +111,6 @@ namespace UnityEngine
     {
         public static float Abs(float f) { return Math.Abs(f); }
         public static float Max(float a, float b) { return Math.Max(a, b); }
-        public static float Min(float a, float b) { return Math.Min(a, b); }
         public static float Clamp01(float f) { return f < 0 ? 0 : f > 1 ? 1 : f; }
         public static int RoundToInt(float f) { return (int)Math.Round(f); }
     }

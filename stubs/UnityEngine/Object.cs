@@ -64,8 +64,6 @@ namespace UnityEngine
         internal bool _keepOnLoad;
         Transform _transform;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -201,7 +199,7 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() { return _gameObject.GetComponentsInChildren<T>(); }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform _parent;
         internal readonly List<Transform> _children = new List<Transform>();
@@ -213,12 +211,6 @@ namespace UnityEngine
         public Transform parent { get { return _parent; } set { SetParent(value); } }
 
         public Transform root { get { return _parent == null ? this : _parent.root; } }
-
-        public int childCount { get { return _children.Count; } }
-
-        public Transform GetChild(int index) { return _children[index]; }
-
-        public IEnumerator GetEnumerator() { return _children.ToArray().GetEnumerator(); }
 
         public void SetParent(Transform newParent) { SetParent(newParent, true); }
 
@@ -286,8 +278,6 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         public bool enabled = true;
-
-        public bool isActiveAndEnabled { get { return enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -296,8 +286,6 @@ namespace UnityEngine
         internal bool _started;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine); }
-
-        public void StopAllCoroutines() { EngineLoop.StopCoroutines(this); }
 
         public void Invoke(string methodName, float time) { EngineLoop.Invoke(this, methodName, time); }
 
