@@ -102,8 +102,6 @@ public class GameCenterManager : MonoBehaviour {
 	}
 
 	public void SubmitScore(int _score){
-		// Scores go to the board named by LEADERBOARD_NAME while showLeaderBoard opens
-		// LEADERBOARD_ID, so both must name the same board.
 		GooglePlayManager.Instance.SubmitScore(LEADERBOARD_NAME, _score);
 		
 		Debug.Log("Score " + _score.ToString() + " Submited for leaderboard_best_solvers");
@@ -113,8 +111,8 @@ public class GameCenterManager : MonoBehaviour {
 	}
 
 	public void showLeaderBoard(){
-		GooglePlayManager.Instance.ShowLeaderBoardById(LEADERBOARD_ID);
-		Debug.Log("Shwoing Leader Board UI for YOUR_LEADERBOARD_ID");
+		GooglePlayManager.Instance.ShowLeaderBoard(LEADERBOARD_NAME);
+		Debug.Log("Shwoing Leader Board UI for leaderboard_best_solvers");
 	}
 
 	void submitScore(int _score){

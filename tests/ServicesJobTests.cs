@@ -87,7 +87,7 @@ public class ServicesJobTests : GameFixture
         HubUserInfoManager.inst.WriteDownResult(new FinishLevelResults(true, 3, 10));
         Assert.Contains("Score Submited:  score submitted LeaderboardId: leaderboard_best_solvers LongScore: 40", log.ToString());
         Do("press StartSceneManager.GoToGameCenter");
-        Assert.Contains("Shwoing Leader Board UI", log.ToString());
+        Assert.Contains("Leaderboard leaderboard_best_solvers:\n  " + GooglePlayManager.Instance.player.playerId + " 40", log.ToString().Replace("\r", ""));
     }
 
     [Fact]

@@ -116,10 +116,11 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
         ActionScoreSubmited(new GP_LeaderboardResult { isSuccess = true, message = "score submitted", Leaderboard = board });
     }
 
-    public void ShowLeaderBoardById(string leaderboardId)
+    /// <summary>Prints the board named so, with every player's score on it.</summary>
+    public void ShowLeaderBoard(string leaderboardName)
     {
-        GPLeaderBoard board = Board(leaderboardId);
-        Debug.Log("Leaderboard " + leaderboardId + ":" + (board.scores.Count == 0 ? " no scores" : ""));
+        GPLeaderBoard board = Board(leaderboardName);
+        Debug.Log("Leaderboard " + leaderboardName + ":" + (board.scores.Count == 0 ? " no scores" : ""));
         foreach (KeyValuePair<string, long> entry in board.scores) Debug.Log("  " + entry.Key + " " + entry.Value);
     }
 }
