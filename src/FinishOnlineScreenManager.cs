@@ -252,6 +252,7 @@ public class FinishOnlineScreenManager : MonoBehaviour, IFinishLevelScreen{
 
         // Leaves the real-time room before loading the lobby scene.
         GooglePlayRTM.Instance.LeaveRoom();
+        PhotonNetwork.LeaveRoom();
 
 		ScenesManager.inst.LoadRoomSelectionScene ();
 		

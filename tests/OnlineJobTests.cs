@@ -34,7 +34,12 @@ public class OnlineJobTests : GameFixture
         Assert.Equal("Random Online", Application.loadedLevelName);
         Assert.Equal(false, PhotonNetwork.room.customProperties["open"]);
 
-        Do("press FinishOnlineScreenManager.ToLobby", "wait 1", "press RoomSelectionManager.JoinRandomGame", "wait 1");
+        Do("press FinishOnlineScreenManager.ToLobby", "wait 1");
+        shown = Show();
+        Assert.Contains("text Canvas/Info Log: Connected", shown);
+        Assert.Contains("screens: Lobby Screen", shown);
+        Assert.Null(PhotonNetwork.room);
+        Do("press RoomSelectionManager.JoinRandomGame", "wait 1");
         Assert.Contains("OnPhotonRandomJoinFailed", log.ToString());
         Assert.Equal("Random Online", Application.loadedLevelName);
         Assert.Equal(true, PhotonNetwork.room.customProperties["open"]);

@@ -222,15 +222,30 @@ public static class PhotonNetwork
         return true;
     }
 
+    /// <summary>
+    /// Leaves and empties the room at once; the way back to the master server takes the client
+    /// half a second, so the callbacks reach the scripts of whatever scene is loaded by then.
+    /// Outside a room it does nothing.
+    /// </summary>
     public static bool LeaveRoom()
     {
-        Later(() =>
+        if (room == null) return false;
+        LeaveCurrentRoom();
+        connectionStateDetailed = PeerState.Disconnecting;
+        float back = Time.time + 0.5f;
+        Action reconnect = null;
+        reconnect = () =>
         {
-            LeaveCurrentRoom();
+            if (Time.time < back)
+            {
+                Later(reconnect);
+                return;
+            }
             connectionStateDetailed = PeerState.ConnectedToMaster;
             Send("OnLeftRoom");
             Send("OnConnectedToMaster");
-        });
+        };
+        Later(reconnect);
         return true;
     }
 
