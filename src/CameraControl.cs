@@ -35,10 +35,10 @@ public class CameraControl : MonoBehaviour, ICameraController
     /// </summary>
     public void Initialize(int xSize, int ySize)
     {
-        topMargin = cam.transform.position.y + xSize/1.5f;
+        topMargin = cam.transform.position.y + ySize/1.5f;
         bottomMargin = cam.transform.position.y - ySize/1.5f;
         leftMargin = cam.transform.position.x - xSize/1.5f;
-        rightMargin = cam.transform.position.x + ySize/1.5f;
+        rightMargin = cam.transform.position.x + xSize/1.5f;
     }
 
     public void DefineMargins()

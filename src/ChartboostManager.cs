@@ -180,7 +180,7 @@ public class ChartboostManager : MonoBehaviour, IAdManager {
         else {
             AndroidAdMobController.instance.Init(interstitialAdMobId);
         }
-        // These AdMob handlers are never removed in OnDisable.
+        // These AdMob handlers are removed in OnDestroy, not in OnDisable.
         AndroidAdMobController.instance.OnInterstitialLoaded += OnAdmobInterstitialLoaded;
         AndroidAdMobController.instance.OnInterstitialOpened += OnAdmobInterstitialOpen;
 
@@ -217,6 +217,11 @@ public class ChartboostManager : MonoBehaviour, IAdManager {
         Chartboost.didCacheInterstitial -= DidCasheInterstitials;
         Chartboost.didFailToLoadInterstitial -= FailedCasheInterstitials;
         Chartboost.shouldDisplayInterstitial -= ShouldDisplayInterstitial;
+    }
+
+    void OnDestroy() {
+        AndroidAdMobController.instance.OnInterstitialLoaded -= OnAdmobInterstitialLoaded;
+        AndroidAdMobController.instance.OnInterstitialOpened -= OnAdmobInterstitialOpen;
     }
 
     #region More Apps delegate methods

@@ -21,6 +21,7 @@ public class ElementsVisualList : MonoBehaviour,  IUniversalListExtended<Univers
         //firstly we need to clear old childs
         
         ClearChilds(contentTransform.gameObject);
+        slotsDict.Clear();
         for (int i = 0; i < _slotsData.storedVals.Count; i++)
         {
             GameObject newSlot = Instantiate(_slotsData.slotPrefab);

@@ -19,6 +19,10 @@ public class GlobalPluginStates : MonoBehaviour {
 		Everyplay.SetMaxRecordingMinutesLength(3);
 	}
 
+	void OnDestroy(){
+		Everyplay.ReadyForRecording -= ReadyorEverplay;
+	}
+
 	public void ReadyorEverplay(bool _ready){
 		Debug.Log("Ready for recording: " + _ready);
 		if(_ready){

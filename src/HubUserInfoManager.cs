@@ -216,6 +216,7 @@ public class HubUserInfoManager : MonoBehaviour, IUserInfoManager<HubPlayerData>
         using (MemoryStream memoryStream = new MemoryStream(bytesArray))
         {
             BinaryFormatter formater = new BinaryFormatter();
+            formater.Binder = new UserDataBinder();
             Hashtable ht = (Hashtable)formater.Deserialize(memoryStream);
             var items = ht.Values;
             if (items.Count > 0)

@@ -60,7 +60,7 @@ public class IntersceneShadow : MonoBehaviour {
 			// Limit visibility value
 			if (step > 0) {
 				
-				if (canvasGroup.alpha > targetAlfa) {
+				if (canvasGroup.alpha >= targetAlfa) {
 					
 					
 					canvasGroup.alpha = targetAlfa;
@@ -74,7 +74,7 @@ public class IntersceneShadow : MonoBehaviour {
 			// Limit visibility value
 			if (step < 0) {
 				
-				if (canvasGroup.alpha < targetAlfa) {
+				if (canvasGroup.alpha <= targetAlfa) {
 					
 					
 					canvasGroup.alpha = targetAlfa;

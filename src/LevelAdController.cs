@@ -49,7 +49,7 @@ public class LevelAdController : MonoBehaviour {
     public void InterstitialReady(bool _ready)
     {
         Debug.Log("Ad ready: " + _ready);
-        if (requestedInterstitial)
+        if (requestedInterstitial && _ready)
         {
             requestedInterstitial = false;
 

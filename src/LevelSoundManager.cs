@@ -50,7 +50,7 @@ public class LevelSoundManager : MonoBehaviour, ISoundManager {
 	//Plays next one sound of array.
 	private void PlayNextInRow()
 	{
-		if(audioClips == null)
+		if(audioClips == null || audioClips.Length == 0)
 			return;
 		
 		// Clips play in a repeating cycle: with 3 clips the order is 0, 1, 2, 0, and so on.

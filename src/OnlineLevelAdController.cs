@@ -50,7 +50,7 @@ public class OnlineLevelAdController : MonoBehaviour
     public void InterstitialReady(bool _ready)
     {
         Debug.Log("Ad ready: " + _ready);
-        if (requestedInterstitial)
+        if (requestedInterstitial && _ready)
         {
             requestedInterstitial = false;
 

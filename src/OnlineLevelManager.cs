@@ -73,6 +73,11 @@ public class OnlineLevelManager : Photon.PunBehaviour, INetworkAdapter
         PhotonNetwork.OnEventCall += this.OnEvent;
     }
 
+    void OnDestroy()
+    {
+        PhotonNetwork.OnEventCall -= this.OnEvent;
+    }
+
 
     void Start()
     {
@@ -258,9 +263,9 @@ public class OnlineLevelManager : Photon.PunBehaviour, INetworkAdapter
 
 
     /// <summary>
-    /// The non-master leaves and then rejoins by the saved name after 0.1 s. The master stays in
-    /// the room and loads a new random scene. The name is read first, while the room is still
-    /// joined.
+    /// The non-master leaves and then rejoins by the saved name once it is back on the master
+    /// server. The master stays in the room and loads a new random scene after 0.1 s. The name is
+    /// read first, while the room is still joined.
     /// </summary>
     public IEnumerator RepeatGameCoroutine()
     {
@@ -274,6 +279,10 @@ public class OnlineLevelManager : Photon.PunBehaviour, INetworkAdapter
 
         yield return new WaitForSeconds(0.1f);
 
+        while (!PhotonNetwork.isMasterClient && PhotonNetwork.connectionStateDetailed != PeerState.ConnectedToMaster && PhotonNetwork.connectionStateDetailed != PeerState.JoinedLobby)
+        {
+            yield return null;
+        }
 
         if (!PhotonNetwork.isMasterClient)
         {
@@ -315,10 +324,10 @@ public class OnlineLevelManager : Photon.PunBehaviour, INetworkAdapter
         PhotonNetwork.automaticallySyncScene = true;
 
 
-        // Only a fresh, never-connected peer opens a connection. On later calls only the name is
+        // Only a fresh or disconnected peer opens a connection. On later calls only the name is
         // updated. "0.9" is the game version, and Photon keeps clients on different versions
         // apart.
-        if (PhotonNetwork.connectionStateDetailed == PeerState.PeerCreated)
+        if (PhotonNetwork.connectionStateDetailed == PeerState.PeerCreated || PhotonNetwork.connectionStateDetailed == PeerState.Disconnected)
         {
             PhotonNetwork.ConnectUsingSettings("0.9");
         }

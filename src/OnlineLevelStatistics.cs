@@ -113,8 +113,13 @@ public class OnlineLevelStatistics : MonoBehaviour, ILevelStatistics<IPuzzleElem
 
     void OnlineGameStateUpdate(GameStateUpdate _gameUpdate)
     {
-        // This only stores the opponent's count; finishing is checked in PuzzleChangeState.
+        // Stores the opponent's count; once the opponent has every node, a level still in play
+        // ends at once.
         enemyConnects = _gameUpdate.ConnectedNodes;
+        if (active && enemyConnects == totalNodesNum)
+        {
+            FinishLevel();
+        }
     }
 
     void FinishLevel()

@@ -74,7 +74,7 @@ public class RoomSelectionManager :Photon.PunBehaviour
         }
 
 
-        if (PhotonNetwork.connectionStateDetailed == PeerState.PeerCreated)
+        if (PhotonNetwork.connectionStateDetailed == PeerState.PeerCreated || PhotonNetwork.connectionStateDetailed == PeerState.Disconnected)
         {
             PhotonNetwork.ConnectUsingSettings("0.9");
         }
@@ -165,7 +165,9 @@ public class RoomSelectionManager :Photon.PunBehaviour
 
         Debug.Log(PhotonNetwork.playerName);
         Debug.Log(PhotonNetwork.insideLobby);
-        PhotonNetwork.playerName = HubUserInfoManager.inst.userData.playerName;
+        // A guest name given at connect stays while no name is stored.
+        if (!string.IsNullOrEmpty(HubUserInfoManager.inst.userData.playerName))
+            PhotonNetwork.playerName = HubUserInfoManager.inst.userData.playerName;
 
         Debug.Log("REFRESHING ROOM LIST");
 

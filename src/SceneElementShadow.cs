@@ -49,7 +49,8 @@ public class SceneElementShadow : MonoBehaviour {
 			// Limit visibility value
 			if (step > 0) {
 				
-				if (canvasGroup.alpha > targetAlfa) {
+				// Uses >= because alpha never rises above 1, so a fade up to 1 lands on the target.
+				if (canvasGroup.alpha >= targetAlfa) {
 					
 					
 					canvasGroup.alpha = targetAlfa;

@@ -43,9 +43,12 @@ public class ScreenShot : MonoBehaviour {
 		screenShot.name = "SC texture"; 
 		screenShot.ReadPixels(new Rect(0, 0, Screen.width,Screen.height), 0, 0); 
 		screenShot.Apply();
+		Camera.main.orthographicSize = prevSize;
 
 		yield return new WaitForEndOfFrame();
 
+		if (screnshotTexture != null)
+			Destroy(screnshotTexture);
 		screnshotTexture = screenShot;
 		screenShotMat.mainTexture = screnshotTexture;
 		float aspRat = (float)Screen.width / (float)Screen.height;

@@ -35,8 +35,8 @@ public class ShortMessageController : MonoBehaviour {
 
 		label.text = _message;  // Changing text message
 
-		// Each message starts its own clear timer, so an earlier timer can wipe a newer message
-		// before its full liveTime.
+		// A new message stops the earlier clear timer, so each message shows for its full liveTime.
+		StopAllCoroutines ();
 		StartCoroutine (ClearMessage ());
 	}
 

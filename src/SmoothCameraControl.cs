@@ -43,10 +43,10 @@ public class SmoothCameraControl : MonoBehaviour, ICameraController {
 
 	public void Initialize(int xSize, int ySize)
 	{
-		topMargin = cam.transform.position.y + xSize / 1.5f;
+		topMargin = cam.transform.position.y + ySize / 1.5f;
 		bottomMargin = cam.transform.position.y - ySize / 1.5f;
 		leftMargin = cam.transform.position.x -xSize / 1.5f;                      // The leftmost x value the player is able to move the camera over.
-		rightMargin = cam.transform.position.x + ySize / 1.5f;
+		rightMargin = cam.transform.position.x + xSize / 1.5f;
 	}
 
 	public void DefineMargins()
@@ -64,6 +64,7 @@ public class SmoothCameraControl : MonoBehaviour, ICameraController {
 			curScale = 8f;
 		}
 		cam.orthographicSize = curScale;
+		targetScale = curScale;
 	}
 
 	public void DecreaseImage()
@@ -75,6 +76,7 @@ public class SmoothCameraControl : MonoBehaviour, ICameraController {
 			curScale = 2f;
 		}
 		cam.orthographicSize = curScale;
+		targetScale = curScale;
 	}
 
 	public IEnumerator ChangeZoom(int change)
@@ -130,7 +132,7 @@ public class SmoothCameraControl : MonoBehaviour, ICameraController {
 		}
 	}
 
-	void FixedUpdate()
+	void Update()
 	{
 		if(mouseControl)
 		{
@@ -142,7 +144,7 @@ public class SmoothCameraControl : MonoBehaviour, ICameraController {
 			if (Input.GetMouseButton (0)) 
 			{
 
-				if (Vector3.Distance (firstPos, Input.mousePosition) > 1.5f && !drag) 
+				if (Vector3.Distance (firstPos, cam.ScreenToWorldPoint(Input.mousePosition)) > 1.5f && !drag) 
 				{
 					drag = true;
 					firstPos = cam.ScreenToWorldPoint(Input.mousePosition);

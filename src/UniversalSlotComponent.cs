@@ -33,11 +33,10 @@ public class UniversalSlotComponent : MonoBehaviour, UnityEngine.EventSystems.IP
 
     public void OnPointerClick (UnityEngine.EventSystems.PointerEventData eventData)
     {
-        // Only movement under 0.5 in x and y counts as a tap, so drags do nothing; large negative
-        // deltas still pass both checks.
-        if (eventData.delta.x < 0.5f)
+        // Only movement under 0.5 in x and y, either way, counts as a tap, so drags do nothing.
+        if (Mathf.Abs(eventData.delta.x) < 0.5f)
         {
-            if (eventData.delta.y < 0.5f)
+            if (Mathf.Abs(eventData.delta.y) < 0.5f)
             {
                 // A slot built through either initializer reports through whichever target it was
                 // given; both fire if both are set.

@@ -41,3 +41,23 @@ public class HubPlayerData : UserData
 
     public List<string> userFriensd;
 }
+
+
+/// <summary>
+/// Lets the stored player data bring back only its own types: the table that holds it, the data
+/// classes and their lists. Any other type in the stored string is refused before it is created.
+/// </summary>
+public class UserDataBinder : System.Runtime.Serialization.SerializationBinder
+{
+    static readonly Type[] allowedTypes = { typeof(System.Collections.Hashtable), typeof(UserData), typeof(HubPlayerData), typeof(List<int>), typeof(List<string>) };
+
+    public override Type BindToType(string assemblyName, string typeName)
+    {
+        Type type = Type.GetType(typeName + ", " + assemblyName);
+        if (Array.IndexOf(allowedTypes, type) < 0)
+        {
+            throw new System.Runtime.Serialization.SerializationException("Stored player data holds a type that is not player data: " + typeName);
+        }
+        return type;
+    }
+}

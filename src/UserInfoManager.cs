@@ -188,6 +188,7 @@ public class UserInfoManager : MonoBehaviour {
         using (MemoryStream memoryStream = new MemoryStream(bytesArray))
         {
             BinaryFormatter formater = new BinaryFormatter();
+            formater.Binder = new UserDataBinder();
             Hashtable ht = (Hashtable)formater.Deserialize(memoryStream);
             var items = ht.Values;
             if (items.Count > 0)

@@ -21,7 +21,7 @@ public class UserTierInfoManager : MonoBehaviour, IUserTiersInfoManager {
             {
                 return 0;
             }
-            else if (_points > tierDataArray[tierDataArray.Length - 1].upperExp)
+            else if (_points >= tierDataArray[tierDataArray.Length - 1].upperExp)
             {
                 return tierDataArray.Length - 1;
             }

@@ -49,6 +49,22 @@ public class OnlineJobTests : GameFixture
     }
 
     [Fact]
+    public void LobbyKeepsAGuestNameAndConnectsAgainAfterItIsLeft()
+    {
+        Launch();
+        Do("press StartSceneManager.GoToRoomSelection", "wait 1", "press RoomSelectionManager.OnNameSubmitted \"\"");
+        Assert.Contains("screens: Lobby Screen", Show());
+        Assert.StartsWith("Guest", PhotonNetwork.playerName);
+
+        Do("press RoomSelectionManager.LeaveLobby", "wait 2");
+        Assert.Equal("Start", Application.loadedLevelName);
+        Do("press StartSceneManager.GoToRoomSelection", "wait 1", "press RoomSelectionManager.OnNameSubmitted Alice");
+        string shown = Show();
+        Assert.Contains("text Canvas/Info Log: Connected", shown);
+        Assert.Contains("screens: Lobby Screen", shown);
+    }
+
+    [Fact]
     public void MatchAgainstASecondCopyIsWonByTheFirstToChargeEveryDeadEnd()
     {
         Process other = new Process
@@ -95,7 +111,6 @@ public class OnlineJobTests : GameFixture
             Volatile.Write(ref playing, false);
             player.Join();
 
-            other.StandardInput.WriteLine("tap 0 0");
             other.StandardInput.WriteLine("wait 2");
             other.StandardInput.WriteLine("press FinishOnlineScreenManager.ShowFinalResults");
             other.StandardInput.WriteLine("wait 2");

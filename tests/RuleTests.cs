@@ -271,12 +271,14 @@ public class RuleTests : GameFixture
         stats.Initialize(new IPuzzleElement[] { end });
 
         Receive(adapter, "p_other", new byte[] { 2, 0, 1, 1 });
-        stats.PuzzleChangeState();
         Assert.False(Assert.Single(finished).victory);
 
         finished.Clear();
         end.charged = true;
+        stats.Initialize(new IPuzzleElement[] { end });
         stats.PuzzleChangeState();
         Assert.True(Assert.Single(finished).victory);
+        Receive(adapter, "p_other", new byte[] { 2, 0, 1, 1 });
+        Assert.Single(finished);
     }
 }

@@ -1,9 +1,16 @@
+using System.Collections;
 using System.Collections.Generic;
+using System.IO;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
 
 public class SaveDataTests : GameFixture
 {
+    [System.Serializable]
+    public class OtherData { public string note = "not player data"; }
+
     [Fact]
     public void SavedPlayerDataIsReadBackByAFreshManager()
     {
@@ -19,5 +26,17 @@ public class SaveDataTests : GameFixture
         Assert.Equal(75, loader.userData._silver);
         Assert.Equal("Alice", loader.userData.playerName);
         Assert.Equal(new List<string> { "Bob", "Carol" }, loader.userData.userFriensd);
+    }
+
+    [Fact]
+    public void StoredDataOfAnotherTypeIsRefusedBeforeItIsCreated()
+    {
+        using (MemoryStream stream = new MemoryStream())
+        {
+            new BinaryFormatter().Serialize(stream, new Hashtable { { "PlayerData", new OtherData() } });
+            PlayerPrefs.SetString("Hub player data", System.Convert.ToBase64String(stream.ToArray()));
+        }
+        HubUserInfoManager loader = new GameObject("User").AddComponent<HubUserInfoManager>();
+        Assert.Throws<SerializationException>(() => loader.LoadUserData());
     }
 }

@@ -134,9 +134,12 @@ public class ServicesJobTests : GameFixture
 
         Do("press EveryPlayLevel.ShowEveryPlay");
         Assert.Contains("Everyplay: sharing page shown", log.ToString());
+        Do("press SmoothCameraControl.IncreaseImage");
+        Assert.Equal(3.3f, Camera.main.orthographicSize, 3);
         Do("set ScreenShot.takeShot true");
         Assert.True(Active<ScreenShot>().readySS);
         Assert.NotNull(Active<ScreenShot>().screnshotTexture);
+        Assert.Equal(3.3f, Camera.main.orthographicSize, 3);
     }
 
     [Fact]
@@ -149,6 +152,9 @@ public class ServicesJobTests : GameFixture
         Run(2);
         CameraControl cam = Active<CameraControl>();
         Assert.Equal(-4f, cam.leftMargin);
+        cam.Initialize(9, 3);
+        Assert.Equal(2f, cam.topMargin - cam.cam.transform.position.y, 3);
+        Assert.Equal(6f, cam.rightMargin - cam.cam.transform.position.x, 3);
         for (int i = 0; i < 30; i++) cam.IncreaseImage();
         Assert.Equal(8f, cam.cam.orthographicSize);
         for (int i = 0; i < 30; i++) cam.DecreaseImage();

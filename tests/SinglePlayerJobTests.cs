@@ -52,6 +52,7 @@ public class SinglePlayerJobTests : GameFixture
 
         Do("wait 2", "press FinishLevelScreenManager.ShowFinalResults", "wait 4");
         Assert.Contains("screens: Finish", Show());
+        Assert.False(Active<FinishLevelScreenManager>().fifshScreenGO.GetComponent<SceneElementShadow>().active);
         Assert.Equal(points.ToString(), Active<GradualDigitCounter>().digitsText.text);
         Do("press FinishLevelScreenManager.NextLevel", "wait 3");
         Assert.Equal("Random Single", Application.loadedLevelName);
@@ -91,6 +92,9 @@ public class SinglePlayerJobTests : GameFixture
         Assert.Contains("slot: 4 x 4", shown);
         Assert.Contains("slot: 5 x 5", shown);
         Assert.DoesNotContain("6 x 6", shown);
+        Active<UniversalSlotComponent>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData { delta = new Vector2(-40, -3) });
+        Run(3);
+        Assert.Equal("Start", Application.loadedLevelName);
         Do("slot 1", "wait 3");
         Assert.Equal("Custom Single", Application.loadedLevelName);
         Assert.Equal(1, MainGameManager.inst.selectedCustomTier);

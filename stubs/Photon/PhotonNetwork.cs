@@ -152,7 +152,7 @@ public static class PhotonNetwork
         {
             LeaveCurrentRoom();
             insideLobby = false;
-            connectionStateDetailed = PeerState.PeerCreated;
+            connectionStateDetailed = PeerState.Disconnected;
             Send("OnDisconnectedFromPhoton");
         });
     }

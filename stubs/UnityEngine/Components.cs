@@ -284,7 +284,11 @@ namespace UnityEngine
 
     public class CanvasGroup : Component
     {
-        public float alpha = 1f;
+        [SerializeField] float _alpha = 1f;
+
+        /// <summary>Kept between 0 and 1, as the engine does.</summary>
+        public float alpha { get { return _alpha; } set { _alpha = Mathf.Clamp01(value); } }
+
         public bool blocksRaycasts = true;
     }
 

@@ -287,6 +287,8 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine); }
 
+        public void StopAllCoroutines() { EngineLoop.StopCoroutines(this); }
+
         public void Invoke(string methodName, float time) { EngineLoop.Invoke(this, methodName, time); }
 
         public static void print(object message) { Debug.Log(message); }
