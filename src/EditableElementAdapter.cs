@@ -183,7 +183,8 @@ public class EditableElementAdapter : MonoBehaviour, IElementInteraction, IEleme
             curBlockExecution++;
             LaunchFunctionExecution(curBlockExecution, _processTime);
         }
-        maxFunctionInBlock = functions[_blockNum].blockList.Count;
+        // Only the matching components run, so only they are waited for.
+        maxFunctionInBlock = functions[_blockNum].blockList.FindAll(f => f.processTimeType == _processTime).Count;
         if (maxFunctionInBlock > 0)
         {
             for (int _functionNum = 0; _functionNum < functions[_blockNum].blockList.Count; _functionNum++)

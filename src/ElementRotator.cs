@@ -11,7 +11,7 @@ public class ElementRotator : MonoBehaviour, IElementDecorator
     public bool active;
     public float startTime;
     float routineTime;
-    float waveLength;
+    public float waveLength;
     float curSize;
     float rotationSpeed;
 
@@ -80,7 +80,7 @@ public class ElementRotator : MonoBehaviour, IElementDecorator
         if (active)
         {
             // A rotationSpeed of 1 gives 360 degrees per second.
-            transform.Rotate(Vector3.back * 360 * rotationSpeed * Time.fixedDeltaTime);
+            elementTrans.Rotate(Vector3.back * 360 * rotationSpeed * Time.fixedDeltaTime);
         }
     }
 

@@ -101,6 +101,10 @@ public class LevelEditController : MonoBehaviour, IPuzzleEditorMethods, ILevelPl
             }
         }
 
+        // A tile with no prefab is left out, so the loops below see only built tiles.
+        _puzzleElements = System.Array.FindAll(_puzzleElements, e => e != null);
+        puzzleElements = System.Array.FindAll(puzzleElements, e => e != null);
+
         // Neighbours come from each tile's stored nearId list. A nearId outside puzzleDim throws,
         // and an empty cell yields a null neighbour, which SpreadCharge skips.
         for (int i = 0; i < _puzzleElements.Length; i++)
@@ -282,7 +286,7 @@ public class LevelEditController : MonoBehaviour, IPuzzleEditorMethods, ILevelPl
 
 
 
-        float CELL_SIZE = 1.27f;
+        float CELL_SIZE = step;
         float shiftX = -CELL_SIZE * (puzzleData.puzzleDim[0] / 2);
         float shiftY = -CELL_SIZE * (puzzleData.puzzleDim[1] / 2);
 
@@ -324,6 +328,7 @@ public class LevelEditController : MonoBehaviour, IPuzzleEditorMethods, ILevelPl
                     if (elements[i].element.id.y == eLoc.y)
                     {
                         elements[i] = a;
+                        puzzleElements[i] = e;
                     }
                 }
             }

@@ -91,11 +91,15 @@ public class LevelPlayController : MonoBehaviour, ILevelPlayController<EditableE
             }
             else
             {
-                // A missing prefab leaves a null slot that the loops below will dereference.
+                // A missing prefab leaves a null slot, which is dropped below.
                 for (int v = 0; v < _type.Count; v++)
                     Debug.Log("NO KEY: " + i +" "+ _type[v]);
             }
         }
+
+        // A tile with no prefab is left out, so the loops below see only built tiles.
+        _puzzleElements = System.Array.FindAll(_puzzleElements, e => e != null);
+        puzzleElements = System.Array.FindAll(puzzleElements, e => e != null);
 
         for (int i = 0; i < _puzzleElements.Length; i++)
         {

@@ -162,9 +162,11 @@ public class NonMonoSextaPuzzleElement : IPuzzleElement
 		if (neighbours[i] != null ){
 
 			// Two tiles pushing Out at each other cancel, and both facing charges drop to None.
+			// The neighbour's side is closed before it is redefined; this tile's follows below.
 			if (neighbours[i].charges[os]== ChargeType.Out && charges[s] == ChargeType.Out){
 				charges[s] = ChargeType.None;
 				neighbours[i].charges[os] = ChargeType.None;
+				neighbours[i].connections[os] = ConnectionType.None;
 
 				NonMonoSextaPuzzleElement nmspe =  neighbours[i] as NonMonoSextaPuzzleElement;
 				nmspe.DefinePlateType();
@@ -477,15 +479,15 @@ public class NonMonoSextaPuzzleElement : IPuzzleElement
 	}
 
 	/// <summary>
-	/// The list keeps at most one core shape next to any other tags. None clears it all. A tag that
-	/// is neither None nor in coreForms, s0 among them, leaves the list unchanged.
+	/// The list keeps at most one core shape, or s0, next to any other tags. None clears it all. A
+	/// tag that is neither None, s0 nor in coreForms leaves the list unchanged.
 	/// </summary>
 	void AppendTagArray(PuzzleElementType _newTag){
 		if (_newTag == PuzzleElementType.None){
 			elementType.Clear();
 			elementType.Add(_newTag);
 		}
-		if (coreForms.Contains(_newTag)){
+		if (coreForms.Contains(_newTag) || _newTag == PuzzleElementType.s0){
 			for (int i = 0; i < elementType.Count; i++) {
 				if (coreForms.Contains(elementType[i]) || elementType[i] == PuzzleElementType.None || elementType[i] == PuzzleElementType.s0){
 					// Remove takes the first equal item, which is at i because earlier equal ones

@@ -100,7 +100,8 @@ public class LevelStatistics : MonoBehaviour, ILevelStatistics<IPuzzleElement> {
         }
 
         // If a level has no dead ends, both counts are 0 and the first state change finishes it.
-        if (currentNodesNum == totalNodesNum)
+        // A finished level is not finished again.
+        if (active && currentNodesNum == totalNodesNum)
         {
             FinishLevel();
         }

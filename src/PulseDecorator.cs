@@ -9,7 +9,7 @@ public class PulseDecorator : MonoBehaviour, IElementDecorator
 	private float routineTime;
 	public Transform elementTrans;
 	public AnimationCurve sizeDynamics;
-	private float waveLength;
+	public float waveLength;
 	float curSize;
 
 

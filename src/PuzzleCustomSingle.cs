@@ -35,9 +35,9 @@ public class PuzzleCustomSingle : PuzzleRandomSingleManager
         finishScreen.Initialize(levelStatistics);
         Debug.Log("GENERATING CUSTOM PUZZLE LEVEL DATA");
 
-        // Past the last config the board falls back to a fixed 9x8; otherwise the size comes from
-        // the selected custom tier, not from the achieved level.
-        if (HubUserInfoManager.inst.userData._levelAchieved < HubUserInfoManager.inst.puzzleConfigs.Length) {
+        // A selected tier past the last config falls back to a fixed 9x8; otherwise the size comes
+        // from the selected custom tier, not from the achieved level.
+        if (MainGameManager.inst.selectedCustomTier < HubUserInfoManager.inst.puzzleConfigs.Length) {
 
             boardWidth = HubUserInfoManager.inst.puzzleConfigs[MainGameManager.inst.selectedCustomTier].width;
             boardHeight = HubUserInfoManager.inst.puzzleConfigs[MainGameManager.inst.selectedCustomTier].height;

@@ -82,9 +82,11 @@ public class SectaRandomGenerator : MonoBehaviour, IPuzzleCreator
             }
         }
 
-        // Resets the ready list before seeding, since SetSeeds checks it for row and column
-        // clashes.
+        // Resets the ready list and the growth counters before seeding, since SetSeeds checks it
+        // for row and column clashes and GrowSeeds starts from the counters.
         readyElements = new List<NonMonoSextaPuzzleElement>();
+        treeGrowthNo = 0;
+        readyPlatesProcessed = 0;
 
         SetSeeds(seedNum);
         StartCoroutine(GrowSeeds());

@@ -143,6 +143,10 @@ public class SextaLevelEditController : MonoBehaviour, IPuzzleEditorMethods, ILe
             }
         }
 
+        // An element with no prefab is left out, so the loops below see only built elements.
+        generatedPuzzleElements = Array.FindAll(generatedPuzzleElements, e => e != null);
+        puzzleElements = generatedPuzzleElements;
+
         // Indexed by column x, so the board supports at most 20 columns. Each value sinks the
         // column by that many cells: column 3 moves down by ns[3] = 2 cell heights, column 4 also
         // by 2, column 5 by 3. Together with the half-cell offset for odd columns, this slants the
@@ -336,8 +340,8 @@ public class SextaLevelEditController : MonoBehaviour, IPuzzleEditorMethods, ILe
 
         //define start position for the puzzle container
         float cellsize = 1.27f;
-        // These use a fixed 1.27 cell size and grid placement, not the hex offsets from
-        // InstantiatePuzzle, so a redefined tile can sit apart from the others.
+        // The new tile takes the old one's place, which already holds the hex offsets and column
+        // sinking from InstantiatePuzzle.
         float xPosOffset = 0 - cellsize * (puzzleData.puzzleDim[0] / 2);
         float yPosOffset = 0 - cellsize * (puzzleData.puzzleDim[1] / 2);
 
@@ -349,7 +353,7 @@ public class SextaLevelEditController : MonoBehaviour, IPuzzleEditorMethods, ILe
         {
             GameObject newItem = GameObject.Instantiate(elementPrefab);
             newItem.transform.SetParent(puzzleContainer.transform);
-            newItem.transform.localPosition = new Vector3(xPosOffset + cellsize * _elementData.id.x, yPosOffset + cellsize * _elementData.id.y, 0);
+            newItem.transform.localPosition = source.transform.localPosition;
             IPuzzleElement element = newItem.GetComponent<IPuzzleElement>();
             element.InitializeElement(_elementData);
 
@@ -378,6 +382,7 @@ public class SextaLevelEditController : MonoBehaviour, IPuzzleEditorMethods, ILe
                     if (elements[i].element.id.y == id.y)
                     {
                         elements[i] = ad;
+                        puzzleElements[i] = element;
                     }
                 }
             }
@@ -408,20 +413,15 @@ public class SextaLevelEditController : MonoBehaviour, IPuzzleEditorMethods, ILe
     /// <param name="_element"></param>
     private void DefinePuzzleElementsNeighbours(IPuzzleElement _element)
     {
+        // Hex links are the element's stored near ids, each on the side its stored dictionary gives.
+        Dictionary<IntID, int> sides = _element.neighSideDict;
         _element.neighSideDict = new Dictionary<IntID, int>();
 
         List<IPuzzleElement> neighbours = new List<IPuzzleElement>();
 
-        IntID intID = _element.id;
-        IntID[] nears = new IntID[]
-            {
-                new IntID(intID.x     , intID.y + 1),
-                new IntID(intID.x + 1 , intID.y),
-                new IntID(intID.x    , intID.y - 1),
-                new IntID(intID.x- 1      , intID.y)                
-            };
+        IntID[] nears = _element.nearId;
 
-        for (int n = 0; n < 4; n++)
+        for (int n = 0; n < nears.Length; n++)
         {
             if (nears[n].x < puzzleData.puzzleDim[0] && nears[n].y < puzzleData.puzzleDim[1])
             {
@@ -430,7 +430,7 @@ public class SextaLevelEditController : MonoBehaviour, IPuzzleEditorMethods, ILe
                     if (puzzleElementsMatrix[nears[n].x, nears[n].y] != null)
                     {
                         neighbours.Add(puzzleElementsMatrix[nears[n].x, nears[n].y]);
-                        _element.neighSideDict.Add(nears[n], n);
+                        _element.neighSideDict.Add(nears[n], sides[nears[n]]);
                     }
                 }
 

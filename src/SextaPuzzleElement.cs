@@ -259,13 +259,13 @@ public class SextaPuzzleElement : MonoBehaviour, IPuzzleElement
 			}	
 		} else if (elementType.Contains(PuzzleElementType.s4_0134)) {
 			if (connections [5] == ConnectionType.None && connections [2] == ConnectionType.None) {
-				movableparts.localEulerAngles = new Vector3 (0, 0, +120);
+				movableparts.localEulerAngles = new Vector3 (0, 0, 0);
 			} else if (connections [0] == ConnectionType.None && connections [3] == ConnectionType.None) {
-				movableparts.localEulerAngles = new Vector3 (0, 0, -120);
+				movableparts.localEulerAngles = new Vector3 (0, 0, -60);
 			} else if (connections [1] == ConnectionType.None && connections [4] == ConnectionType.None) {
-				movableparts.localEulerAngles = new Vector3 (0, 0, -180);
+				movableparts.localEulerAngles = new Vector3 (0, 0, -120);
 			} else if (connections [2] == ConnectionType.None && connections [5] == ConnectionType.None) {
-				movableparts.localEulerAngles = new Vector3 (0, 0, -240);
+				movableparts.localEulerAngles = new Vector3 (0, 0, -180);
 			}	
 		} else if (elementType.Contains(PuzzleElementType.s4_0234)) {
 			if (connections [5] == ConnectionType.None && connections [1] == ConnectionType.None) {

@@ -107,6 +107,14 @@ public class SinglePlayerJobTests : GameFixture
         Assert.Equal("Custom Single", Application.loadedLevelName);
     }
 
+    /// <summary>Gives one dead end of a stored level a type that no tile prefab has.</summary>
+    static void LeaveOneDeadEndWithoutAPrefab(PuzzleData level, string fileName)
+    {
+        System.Array.Find(level.puzzleElementData, d => d.elementType.Contains(PuzzleElementType.DeadEnd_type)).elementType =
+            new System.Collections.Generic.List<PuzzleElementType> { PuzzleElementType.InPort_type };
+        LevelLoader_Files.SaveLevelConfiguration(level, fileName);
+    }
+
     [Fact]
     public void StoredLevelIsChosenPlayedAndWonAndTheBoardBubblesAway()
     {
@@ -119,10 +127,11 @@ public class SinglePlayerJobTests : GameFixture
         Assert.Contains("slot: Level 2 (locked)", shown);
         Assert.Contains("slot: Level 3 (locked)", shown);
 
+        PuzzleData stored = LevelLoader_Files.Load("0") as PuzzleData;
+        LeaveOneDeadEndWithoutAPrefab(stored, "0");
         Do("slot 0", "wait 2");
         Assert.Equal("Level Play", Application.loadedLevelName);
-        PuzzleData stored = LevelLoader_Files.Load("0") as PuzzleData;
-        Assert.Equal(stored.puzzleElementData.Length, Tiles().Count);
+        Assert.Equal(stored.puzzleElementData.Length - 1, Tiles().Count);
         LevelStatistics stats = Active<LevelStatistics>();
         SolveByTapping(t => System.Array.Find(stored.puzzleElementData, d => d.id.x == t.id.x && d.id.y == t.id.y).connections,
             () => stats.currentNodesNum == stats.totalNodesNum);
@@ -143,12 +152,20 @@ public class SinglePlayerJobTests : GameFixture
         Do("tap 0 0", "slot 3", "wait 1");
         IPuzzleElement swapped = Tiles().Find(t => t.id.x == 0 && t.id.y == 0);
         Assert.Equal(new[] { PuzzleElementType.I_type }, swapped.elementType.ToArray());
+        Assert.Contains(swapped, Active<LevelEditController>().GetPuzzleElementsArray());
 
         Do("set PuzzleEditManager.levelNum 5", "set PuzzleEditManager.saveLevel true");
         Assert.True(File.Exists(Path.Combine(Application.dataPath, "Resources", "Levels", "Level_5.ab")));
         Do("tap 1 0", "slot 5", "set PuzzleEditManager.loadLevel true", "wait 1");
         Assert.Equal(new[] { PuzzleElementType.I_type }, Tiles().Find(t => t.id.x == 0 && t.id.y == 0).elementType.ToArray());
         Assert.Equal(36, Tiles().Count);
+
+        Do("set LevelEditController.step 1.5", "set PuzzleEditManager.loadLevel true", "wait 1", "tap 0 0", "slot 5", "wait 1");
+        Assert.Equal(Tiles().Find(t => t.id.x == 1 && t.id.y == 0).cTransform.position.x - 1.5f, Tiles().Find(t => t.id.x == 0 && t.id.y == 0).cTransform.position.x, 3);
+
+        LeaveOneDeadEndWithoutAPrefab(LevelLoader_Files.Load("5") as PuzzleData, "5");
+        Do("set PuzzleEditManager.loadLevel true", "wait 1");
+        Assert.Equal(35, Tiles().Count);
     }
 
     [Fact]
