@@ -103,7 +103,7 @@ public class LevelEditController : MonoBehaviour, IPuzzleEditorMethods, ILevelPl
 
         // A tile with no prefab is left out, so the loops below see only built tiles.
         _puzzleElements = System.Array.FindAll(_puzzleElements, e => e != null);
-        puzzleElements = System.Array.FindAll(puzzleElements, e => e != null);
+        puzzleElements = _puzzleElements;
 
         // Neighbours come from each tile's stored nearId list. A nearId outside puzzleDim throws,
         // and an empty cell yields a null neighbour, which SpreadCharge skips.

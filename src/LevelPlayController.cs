@@ -99,7 +99,7 @@ public class LevelPlayController : MonoBehaviour, ILevelPlayController<EditableE
 
         // A tile with no prefab is left out, so the loops below see only built tiles.
         _puzzleElements = System.Array.FindAll(_puzzleElements, e => e != null);
-        puzzleElements = System.Array.FindAll(puzzleElements, e => e != null);
+        puzzleElements = _puzzleElements;
 
         for (int i = 0; i < _puzzleElements.Length; i++)
         {
