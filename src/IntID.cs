@@ -1,5 +1,7 @@
 using UnityEngine;
 
+using ICSharpCode;
+
 /// <summary>
 /// Serializable, so the integer pair can be edited in the inspector.
 /// </summary>
