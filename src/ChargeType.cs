@@ -9,9 +9,5 @@ public enum ChargeType
     Underfined,
     None,
     In,
-    Out,
-    /// <summary>
-    /// Other name of Underfined: an undecided side.
-    /// </summary>
-    Regular = Underfined
+    Out
 }

@@ -6,10 +6,5 @@ public enum ConnectionType
     Underfined,
     None,
     Connected,
-    Disconnected,
-    /// <summary>
-    /// Other names of Underfined: the undecided sides that are turned into None before counting.
-    /// </summary>
-    Unconnected = Underfined,
-    Regular = Underfined
+    Disconnected
 }

@@ -124,7 +124,7 @@ public class NonMonoSextaPuzzleElement : IPuzzleElement
 		int os = GetOtherSide(s);
 
 				if (neighbours[i] != null ){
-				if (neighbours[i].charges[os] == ChargeType.Regular && charge_count<=n) {		
+				if (neighbours[i].charges[os] == ChargeType.Underfined && charge_count<=n) {		
 					charges[s] = ChargeType.Out;
 					neighbours[i].charges[os] = ChargeType.In;
 			
@@ -133,7 +133,7 @@ public class NonMonoSextaPuzzleElement : IPuzzleElement
 					charge_count++;
 				}
 
-				if (neighbours[i].charges[os]== ChargeType.Regular && charge_count>n ) {		
+				if (neighbours[i].charges[os]== ChargeType.Underfined && charge_count>n ) {		
 					charges[s] = ChargeType.None;
 					neighbours[i].charges[os] = ChargeType.None;
 			
@@ -175,7 +175,7 @@ public class NonMonoSextaPuzzleElement : IPuzzleElement
 		}
 		}
 
-		// Connections now follow the charges: In or Out means Connected, None means None. Regular
+		// Connections now follow the charges: In or Out means Connected, None means None. Underfined
 		// is left alone, and DefinePlateType counts it as closed.
 		for (int i = 0; i < neighbours.Length; i++) {
 			int s = neighSideDict[neighbours[i].id];
@@ -205,9 +205,9 @@ public class NonMonoSextaPuzzleElement : IPuzzleElement
 		bool isCharged = true;
 		for (int i = 0; i < connections.Length; i++) {
 
-			// Undecided Regular sides are turned into None before counting, so they count as
+			// Undecided (Underfined) sides are turned into None before counting, so they count as
 			// closed.
-			if (connections[i] == ConnectionType.Regular){
+			if (connections[i] == ConnectionType.Underfined){
 				connections[i] = ConnectionType.None;
 			}
 

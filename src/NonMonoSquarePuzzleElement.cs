@@ -270,7 +270,7 @@ public class NonMonoSquarePuzzleElement : IPuzzleElement{
 		bool defining = true;
 
 		for (int i = 0; i < connections.Length; i++) {
-			if (connections[i] == ConnectionType.Unconnected) {
+			if (connections[i] == ConnectionType.Underfined) {
 				connections[i] = ConnectionType.None;
 			}
 

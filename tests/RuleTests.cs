@@ -69,10 +69,10 @@ public class RuleTests : GameFixture
     [InlineData("NNNN", PuzzleElementType.None)]
     public void ShapeIsClassedFromTheOpenSidesWithUndecidedSidesClosed(string sides, PuzzleElementType shape)
     {
-        NonMonoSquarePuzzleElement plate = Plate(sides.Select(c => c == 'C' ? ConnectionType.Connected : c == 'N' ? ConnectionType.None : ConnectionType.Unconnected).ToArray());
+        NonMonoSquarePuzzleElement plate = Plate(sides.Select(c => c == 'C' ? ConnectionType.Connected : c == 'N' ? ConnectionType.None : ConnectionType.Underfined).ToArray());
         plate.DefinePlateType();
         Assert.Contains(shape, plate.elementType);
-        Assert.DoesNotContain(ConnectionType.Unconnected, plate.connections);
+        Assert.DoesNotContain(ConnectionType.Underfined, plate.connections);
     }
 
     [Theory]
