@@ -54,7 +54,7 @@ public class BlocksList : MonoBehaviour, IUniversalList<UniversalSlotComponent>,
 				UniversalSlot<T> slot = new UniversalSlot<T>();
 				// names and accessList need at least as many entries as storedVals.
 				slot.InitializeSlot(_slotsData.storedVals[i], _slotsData.names[i], _slotsData.delegateAction);
-				_slot.GetComponent<UniversalSlotComponent>().InitializeSlotComponent((IUniversalList<UniversalSlotComponent>)this, _slotsData.names[i]);
+				_slot.GetComponent<UniversalSlotComponent>().InitializeSlotComponent(this, _slotsData.names[i]);
 				// Locked slots are still created and clickable; only their text is drawn at half
 				// alpha.
 				if(!_slotsData.accessList[i]){

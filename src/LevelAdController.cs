@@ -22,12 +22,12 @@ public class LevelAdController : MonoBehaviour {
 
         GameObject adManagerObject = GameObject.Find("GLOBAL SCRIPTS");
         adManager = adManagerObject.GetComponentInChildren<IAdManager>();
-        adManager.InterstitialReady += new Action<bool>(InterstitialReady);
-        adManager.VideoReady += new Action<bool>(VideoReady);
-        adManager.CompletedRewardVideo += new Action<int>(RewardVideoCompleted);
+        adManager.InterstitialReady += InterstitialReady;
+        adManager.VideoReady += VideoReady;
+        adManager.CompletedRewardVideo += RewardVideoCompleted;
 
         ILevelStatistics<IPuzzleElement> levelStatics = root.GetComponentInChildren<ILevelStatistics<IPuzzleElement>>();
-        levelStatics.finishLevel += new Action<global::FinishLevelResults>(LevelEnd);
+        levelStatics.finishLevel += LevelEnd;
 
 
         if(!HubUserInfoManager.inst.userData.noAds && HubUserInfoManager.inst.userData._levelAchieved > 1)

@@ -441,7 +441,7 @@ public class LevelEditController : MonoBehaviour, IPuzzleEditorMethods, ILevelPl
     /// </summary>
     private int GetOtherSide(int _sideA, int _lengthB)
     {
-        int otherSide = _sideA + (int)(_lengthB / 2);
+        int otherSide = _sideA + _lengthB / 2;
         if (otherSide >= _lengthB)
         {
             otherSide -= _lengthB;

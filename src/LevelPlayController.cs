@@ -254,7 +254,7 @@ public class LevelPlayController : MonoBehaviour, ILevelPlayController<EditableE
     /// </summary>
     private int GetOtherSide(int _sideA, int _lengthB)
     {
-        int otherSide = _sideA + (int)(_lengthB / 2);
+        int otherSide = _sideA + _lengthB / 2;
         if (otherSide >= _lengthB)
         {
             otherSide -= _lengthB;

@@ -232,7 +232,7 @@ public class OnlineLevelManager : Photon.PunBehaviour, INetworkAdapter
         using (MemoryStream ms = new MemoryStream(serilizedBytes))
         using (XmlReader reader = XmlReader.Create(ms, readerSettings))
         {
-            return (T)(object)deserializer.Deserialize(reader);
+            return (T)deserializer.Deserialize(reader);
         }
     }
 

@@ -116,7 +116,7 @@ public class OnlineLevelManager_GP : MonoBehaviour, INetworkAdapter {
         {
             return;
         }
-        int packegeType = (int)data[0];
+        int packegeType = data[0];
         if(packegeType == 1)
         {
             Debug.Log("GP receibed data typr: " + packegeType);
@@ -142,7 +142,7 @@ public class OnlineLevelManager_GP : MonoBehaviour, INetworkAdapter {
     void OnByteReceived(byte[] _bData)
     {
         byte[] data = _bData;
-        int packegeType = (int)data[0];
+        int packegeType = data[0];
         if (packegeType == 1 )
         {
             //check if it is puzzle part
@@ -453,7 +453,7 @@ public class OnlineLevelManager_GP : MonoBehaviour, INetworkAdapter {
         using (MemoryStream ms = new MemoryStream(serilizedBytes))
         using (XmlReader reader = XmlReader.Create(ms, readerSettings))
         {
-            return (T)(object)deserializer.Deserialize(reader);
+            return (T)deserializer.Deserialize(reader);
         }
     }
 

@@ -51,7 +51,7 @@ public class ScreenShot : MonoBehaviour {
 			Destroy(screnshotTexture);
 		screnshotTexture = screenShot;
 		screenShotMat.mainTexture = screnshotTexture;
-		float aspRat = (float)Screen.width / (float)Screen.height;
+		float aspRat = (float)Screen.width / Screen.height;
 		// The quad is 400 units high and keeps the screen's aspect ratio; 1920x1080 gives about
 		// 711 x 400.
 		screensshotQuad.transform.localScale = new Vector3(400f * aspRat, 400f, 1f);
