@@ -22,20 +22,16 @@ public class CoreLevelLoader : MonoBehaviour {
 
             byte[] data = stream.ToArray();
 
-            string b64 = Convert.ToBase64String(data);
-
-			return b64;
+            return Convert.ToBase64String(data);
 		}
 	}
 	
 	protected T TypeFromString<T>(string s) {
-        string b64 = s;
-
         if (s == string.Empty) {
             return default(T);
         }
 
-        byte[] data = Convert.FromBase64String(b64);
+        byte[] data = Convert.FromBase64String(s);
 
         var stream = new MemoryStream(data);
 

@@ -166,9 +166,7 @@ public class HubUserInfoManager : MonoBehaviour, IUserInfoManager<HubPlayerData>
 
     void SaveUserStats(HubPlayerData _userData)
     {
-        string temp = TypeToString<HubPlayerData>(_userData);
-
-        PlayerPrefs.SetString("Hub player data", temp);
+        PlayerPrefs.SetString("Hub player data", TypeToString<HubPlayerData>(_userData));
     }
 
     void LoadUserStats()
@@ -198,21 +196,18 @@ public class HubUserInfoManager : MonoBehaviour, IUserInfoManager<HubPlayerData>
         {
             formater.Serialize(memoryStream, ht);
             byte[] bytesArray = memoryStream.ToArray();
-            string temp = System.Convert.ToBase64String(bytesArray);
-            return temp;
+            return System.Convert.ToBase64String(bytesArray);
         }
     }
 
     T TypeFromString<T>(string s)
     {
-        string tmp = s;
-
         if (s == string.Empty)
         {
             return default(T);
         }
 
-        var bytesArray = System.Convert.FromBase64String(tmp);
+        var bytesArray = System.Convert.FromBase64String(s);
         using (MemoryStream memoryStream = new MemoryStream(bytesArray))
         {
             BinaryFormatter formater = new BinaryFormatter();

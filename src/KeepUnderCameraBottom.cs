@@ -5,7 +5,6 @@ public class KeepUnderCameraBottom : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-		float yPos = -1 * (Screen.height/2);
 		Vector3 worldPos = Camera.main.ScreenToWorldPoint(Vector3.zero);
 		transform.position = new Vector3 (0f, worldPos.y, transform.position.z);
 	}

@@ -24,8 +24,8 @@ public class LevelEditController : MonoBehaviour, IPuzzleEditorMethods, ILevelPl
 
 
     /// <summary>
-    /// Spacing between tile centres in world units. RedefineElement uses its own 1.27 constant, so
-    /// changing this alone makes swapped tiles land off the grid.
+    /// Spacing between tile centres in world units, both when the board is built and when a tile is
+    /// swapped.
     /// </summary>
     public float step = 1.27f;
 
@@ -286,9 +286,8 @@ public class LevelEditController : MonoBehaviour, IPuzzleEditorMethods, ILevelPl
 
 
 
-        float CELL_SIZE = step;
-        float shiftX = -CELL_SIZE * (puzzleData.puzzleDim[0] / 2);
-        float shiftY = -CELL_SIZE * (puzzleData.puzzleDim[1] / 2);
+        float shiftX = -step * (puzzleData.puzzleDim[0] / 2);
+        float shiftY = -step * (puzzleData.puzzleDim[1] / 2);
 
         List<PuzzleElementType> _type = _elementData.elementType;
         string variant = "random";
@@ -302,7 +301,7 @@ public class LevelEditController : MonoBehaviour, IPuzzleEditorMethods, ILevelPl
             GameObject copy = Instantiate(prefab);
             copy.transform.SetParent(containerObject.transform);
 
-            copy.transform.localPosition = new Vector3(shiftX + CELL_SIZE * _elementData.id.x, shiftY + CELL_SIZE * _elementData.id.y, 0);
+            copy.transform.localPosition = new Vector3(shiftX + step * _elementData.id.x, shiftY + step * _elementData.id.y, 0);
             IPuzzleElement e = copy.GetComponent<IPuzzleElement>();
 
             e.InitializeElement(_elementData);

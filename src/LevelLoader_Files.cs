@@ -8,8 +8,7 @@ public class LevelLoader_Files : CoreLevelLoader, ILevelLoader, ILevelSaver {
 
 	// Use this for initialization
 	public PuzzleData LoadLevel(int _lvlNum) {
-		PuzzleData _puzzleData = Load(_lvlNum.ToString()) as PuzzleData;
-		return _puzzleData;
+		return Load(_lvlNum.ToString()) as PuzzleData;
 	}
 
 	public void LoadLevel(int _lvlNum, Action<PuzzleData> returnDelegate) {

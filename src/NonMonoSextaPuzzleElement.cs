@@ -179,7 +179,6 @@ public class NonMonoSextaPuzzleElement : IPuzzleElement
 		// is left alone, and DefinePlateType counts it as closed.
 		for (int i = 0; i < neighbours.Length; i++) {
 			int s = neighSideDict[neighbours[i].id];
-			int os = GetOtherSide(s);
 			if (neighbours[i] != null ){
 				if (charges[s] == ChargeType.Out || charges[s] == ChargeType.In) {	
 					connections[s] = ConnectionType.Connected;				
@@ -509,7 +508,6 @@ public class NonMonoSextaPuzzleElement : IPuzzleElement
 			int s1 = neighSideDict[neighbours[i].id];
 			int s2 = GetOtherSide(s1);
 
-			NonMonoSextaPuzzleElement nmspe = neighbours[i] as NonMonoSextaPuzzleElement;
 			if (neighbours[i] != null && !neighbours[i].elementType.Contains(PuzzleElementType.None)){				
 				if (connections[s1] == ConnectionType.Connected && neighbours[i].connections[s2] != ConnectionType.Connected){
 
@@ -536,10 +534,8 @@ public class NonMonoSextaPuzzleElement : IPuzzleElement
 		// A tile with fewer neighbours than sides sits at the board edge. Sides with no entry in
 		// neighSideDict are closed.
 		if (!elementType.Contains(PuzzleElementType.None) && neighbours.Length<sidesNum){
-			List <int> unknwSide = new List<int>();
 				for (int s1 = 0; s1 < sidesNum; s1++) {		
 					if (!neighSideDict.ContainsValue(s1)){
-					unknwSide.Add(s1);
 					charges[s1] = ChargeType.None;
 					connections[s1] = ConnectionType.None;}
 				}
@@ -573,8 +569,7 @@ public class NonMonoSextaPuzzleElement : IPuzzleElement
 	/// </summary>
 	public void TransformToNoneIfUncharged(){
 		bool allRegular = true;
-		for (int iM = 0; iM < neighbours.Length; iM++) {
-						int i = iM;
+		for (int i = 0; i < neighbours.Length; i++) {
 						int s = neighSideDict[neighbours[i].id];
 						int os = GetOtherSide(s);
 					
@@ -591,8 +586,7 @@ public class NonMonoSextaPuzzleElement : IPuzzleElement
 			connections = new ConnectionType[]{ConnectionType.None, ConnectionType.None, ConnectionType.None,ConnectionType.None,ConnectionType.None,ConnectionType.None};
 			charges = new ChargeType [] {ChargeType.None, ChargeType.None, ChargeType.None, ChargeType.None, ChargeType.None, ChargeType.None};
 			AppendTagArray(PuzzleElementType.None);
-			for (int iM = 0; iM < neighbours.Length; iM++) {
-						int i = iM;
+			for (int i = 0; i < neighbours.Length; i++) {
 						int s = neighSideDict[neighbours[i].id];
 						int os = GetOtherSide(s);
 					

@@ -216,8 +216,7 @@ public class OnlineLevelManager : Photon.PunBehaviour, INetworkAdapter
         StreamWriter wr = new StreamWriter(ms, Encoding.UTF8);
         xs.Serialize(wr, serializableObject);
 
-        byte[] bRes = ms.ToArray();
-        return bRes;
+        return ms.ToArray();
     }
 
 

@@ -313,10 +313,9 @@ public class OnlineLevelManager_GP : MonoBehaviour, INetworkAdapter {
     public IEnumerator LargePackageDistributionCoroutine(byte[] _byteData, int _dataTypeNum)
     {
         Debug.Log("All Package length: " + _byteData.Length);
-        int _numOfPackages = 0;
         // Ceiling division by the 1397-byte payload capacity. For example, 3000 bytes gives (3000
         // + 1396) / 1397 = 3 packets.
-        _numOfPackages = (_byteData.Length + (maxPackageSize - 3) - 1) / (maxPackageSize - 3);
+        int _numOfPackages = (_byteData.Length + (maxPackageSize - 3) - 1) / (maxPackageSize - 3);
 
         // Empty data still sends one header-only packet.
         if(_numOfPackages == 0)
@@ -466,8 +465,7 @@ public class OnlineLevelManager_GP : MonoBehaviour, INetworkAdapter {
         StreamWriter wr = new StreamWriter(ms, Encoding.UTF8);
         xs.Serialize(wr, serializableObject);
 
-        byte[] bRes = ms.ToArray();
-        return bRes;
+        return ms.ToArray();
     }
 
 

@@ -8,7 +8,7 @@ public class PuzzleCustomSingle : PuzzleRandomSingleManager
     }
 
     public override void LaunchPuzzle() {
-        GameObject puzzleCreator = new GameObject("PUZZLE CREATOR");
+        new GameObject("PUZZLE CREATOR");
 
         this.puzzleCreator = this.FindAndGetComponent<IPuzzleCreator>();
         puzzleMixer = this.FindAndGetComponent<IPuzzleMixer>();

@@ -33,7 +33,7 @@ public class PuzzleEditManager : MonoBehaviour {
     }
 
     public void LaunchPuzzle() {
-        GameObject puzzleCreator = new GameObject("PUZZLE CREATOR");
+        new GameObject("PUZZLE CREATOR");
 
         this.puzzleCreator = this.FindAndGetComponent<IPuzzleCreator>();
 
@@ -58,8 +58,7 @@ public class PuzzleEditManager : MonoBehaviour {
     }
 
     private T FindAndGetComponent<T>() {
-        T comp = transform.parent.gameObject.GetComponentInChildren<T>();
-        return comp;
+        return transform.parent.gameObject.GetComponentInChildren<T>();
     }
 
     public void RequestPuzzle(IPuzzleCreator _puzzleCreator, PuzzleData _puzzleData) {

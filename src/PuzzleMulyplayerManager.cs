@@ -92,7 +92,7 @@ public class PuzzleMulyplayerManager : MonoBehaviour {
         boardWidth = Convert.ToInt32(MainGameManager.inst.desiredPuzzleSize.x);
         boardHeight = Convert.ToInt32(MainGameManager.inst.desiredPuzzleSize.y);
 
-        GameObject go = new GameObject("PUZZLE CREATOR");
+        new GameObject("PUZZLE CREATOR");
         puzzleCreator = FindAndGetComponent<IPuzzleCreator>();
         puzzleMixer = FindAndGetComponent<IPuzzleMixer>();
 
@@ -130,8 +130,7 @@ public class PuzzleMulyplayerManager : MonoBehaviour {
     }
 
 	T FindAndGetComponent<T>() {
-		T t = transform.parent.gameObject.GetComponentInChildren<T>();
-		return t;
+		return transform.parent.gameObject.GetComponentInChildren<T>();
 	}
 
     public void NetworkStatusReceived(OnlineLevelUserStatus _userStatus) {

@@ -70,8 +70,7 @@ public class PuzzlePlayManager : MonoBehaviour, ILevelManager {
     }
 
 	T FindAndGetComponent<T>() {
-		T t = transform.parent.gameObject.GetComponentInChildren<T>();
-		return t;
+		return transform.parent.gameObject.GetComponentInChildren<T>();
 	}
 
     public void OnPuzzleCreated(PuzzleData _puzzleData) {

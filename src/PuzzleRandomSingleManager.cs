@@ -30,7 +30,7 @@ public class PuzzleRandomSingleManager : MonoBehaviour {
     }
 
     public virtual void LaunchPuzzle() {
-        GameObject go = new GameObject("PUZZLE CREATOR");
+        new GameObject("PUZZLE CREATOR");
         puzzleCreator = FindAndGetComponent<IPuzzleCreator>();
         puzzleMixer = FindAndGetComponent<IPuzzleMixer>();
 
@@ -87,8 +87,7 @@ public class PuzzleRandomSingleManager : MonoBehaviour {
     }
 
     protected T FindAndGetComponent<T>() {
-        T t = transform.parent.gameObject.GetComponentInChildren<T>();
-        return t;
+        return transform.parent.gameObject.GetComponentInChildren<T>();
     }
 
     public void TestMethod() {

@@ -29,7 +29,7 @@ public class PuzzleTutorialManager : MonoBehaviour {
 	}
 
 	public void LaunchPuzzle() {
-		GameObject go = new GameObject("PUZZLE CREATOR");
+		new GameObject("PUZZLE CREATOR");
 		puzzleCreator = FindAndGetComponent<IPuzzleCreator>();
 		puzzleMixer = FindAndGetComponent<IPuzzleMixer>();
 
@@ -74,8 +74,7 @@ public class PuzzleTutorialManager : MonoBehaviour {
     }
 
 	T FindAndGetComponent<T>() {
-		T t = transform.parent.gameObject.GetComponentInChildren<T>();
-		return t;
+		return transform.parent.gameObject.GetComponentInChildren<T>();
 	}
 
 	public void TestMethod() {

@@ -46,9 +46,6 @@ public class RandomPuzzleCreator : MonoBehaviour, IPuzzleCreator
 
         seedsIDsList = new List<IntID>();
 
-        float sidesize = this.sidesize;
-        float startX = 0;
-        float startY = 0;
         boardWidth = _puzzleData.puzzleDim[0];
         boardHeight = _puzzleData.puzzleDim[1];
 
@@ -305,8 +302,7 @@ public class RandomPuzzleCreator : MonoBehaviour, IPuzzleCreator
     }
 
     private float DistanceFromCenter(NonMonoSquarePuzzleElement _elementA, NonMonoSquarePuzzleElement _elementB) {
-        float distance = Vector2.Distance(new Vector2(_elementA.id.x, _elementA.id.y), new Vector2(_elementB.id.x, _elementB.id.y));
-        return distance;
+        return Vector2.Distance(new Vector2(_elementA.id.x, _elementA.id.y), new Vector2(_elementB.id.x, _elementB.id.y));
     }
 
     /// <summary>

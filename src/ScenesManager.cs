@@ -52,38 +52,17 @@ public class ScenesManager : MonoBehaviour {
 
     public void LoadSinglePuzzleScene()
     {
-        Action _tL;
-
-        _tL = () =>
-        {
-            Application.LoadLevel(randomSingleSceneName);
-        };
-
-        StartCoroutine(IntersceneEffects(_tL));
+        StartCoroutine(IntersceneEffects(() => Application.LoadLevel(randomSingleSceneName)));
     }
 
     public void LoadCustomSinglePuzzleScene()
     {
-        Action _tL;
-
-        _tL = () =>
-        {
-            Application.LoadLevel(customSingleSceneName);
-        };
-
-        StartCoroutine(IntersceneEffects(_tL));
+        StartCoroutine(IntersceneEffects(() => Application.LoadLevel(customSingleSceneName)));
     }
 
     public void LoadLevelSelectionScene()
     {
-        Action _tL;
-
-        _tL = () =>
-        {
-            Application.LoadLevel(levelSelectionSceneName);
-        };
-
-        StartCoroutine(IntersceneEffects(_tL));
+        StartCoroutine(IntersceneEffects(() => Application.LoadLevel(levelSelectionSceneName)));
     }
 
     public void LoadFreeLevelEditScene()
@@ -94,74 +73,32 @@ public class ScenesManager : MonoBehaviour {
 
     public void LoadLevelPlayScene()
     {
-        Action _tL;
-
-        _tL = () =>
-        {
-            Application.LoadLevel(levelPlaySceneName);
-        };
-
-        StartCoroutine(IntersceneEffects(_tL));
+        StartCoroutine(IntersceneEffects(() => Application.LoadLevel(levelPlaySceneName)));
     }
 
     public void LoadLevelPlayScene(Action _onSceneLoadAction)
     {
-        Action _tL;
-
-        _tL = () =>
-        {
-            Application.LoadLevel(levelPlaySceneName);
-        };
-
-        StartCoroutine(IntersceneEffects(_tL,_onSceneLoadAction));
+        StartCoroutine(IntersceneEffects(() => Application.LoadLevel(levelPlaySceneName), _onSceneLoadAction));
     }
 
     public void LoadShopScene()
     {
-        Action _tL;
-
-        _tL = () =>
-        {
-            Application.LoadLevel(shopSceneName);
-        };
-
-        StartCoroutine(IntersceneEffects(_tL));
+        StartCoroutine(IntersceneEffects(() => Application.LoadLevel(shopSceneName)));
     }
 
     public void LoadTutorialScene()
     {
-        Action _tL;
-
-        _tL = () =>
-        {
-            Application.LoadLevel(tutorialSceneName);
-        };
-
-        StartCoroutine(IntersceneEffects(_tL));
+        StartCoroutine(IntersceneEffects(() => Application.LoadLevel(tutorialSceneName)));
     }
 
     public void LoadRoomSelectionScene()
     {
-        Action _tL;
-
-        _tL = () =>
-        {
-            Application.LoadLevel(roomSelectionSceneName);
-        };
-
-        StartCoroutine(IntersceneEffects(_tL));
+        StartCoroutine(IntersceneEffects(() => Application.LoadLevel(roomSelectionSceneName)));
     }
 
     public void LoadRandomOnlineScene()
     {
-        Action _tL;
-
-        _tL = () =>
-        {
-            Application.LoadLevel(randomOnlineSceneName);
-        };
-
-        StartCoroutine(IntersceneEffects(_tL));
+        StartCoroutine(IntersceneEffects(() => Application.LoadLevel(randomOnlineSceneName)));
     }
 
     /// <summary>

@@ -49,9 +49,6 @@ public class SectaRandomGenerator : MonoBehaviour, IPuzzleCreator
 
         seedsIDsList = new List<IntID>();
 
-        float sidesize = this.sidesize;
-        float startX = 0;
-        float startY = 0;
         boardWidth = _puzzleData.puzzleDim[0];
         boardHeight = _puzzleData.puzzleDim[1];
 
@@ -303,8 +300,7 @@ public class SectaRandomGenerator : MonoBehaviour, IPuzzleCreator
     }
 
     private float DistanceFromCenter(NonMonoSextaPuzzleElement _elementA, NonMonoSextaPuzzleElement _elementB) {
-        float distance = Vector2.Distance(new Vector2(_elementA.id.x, _elementA.id.y), new Vector2(_elementB.id.x, _elementB.id.y));
-        return distance;
+        return Vector2.Distance(new Vector2(_elementA.id.x, _elementA.id.y), new Vector2(_elementB.id.x, _elementB.id.y));
     }
 
     public void CutNeedlessTies() {

@@ -91,10 +91,6 @@ public class SextaLevelEditController : MonoBehaviour, IPuzzleEditorMethods, ILe
         puzzleContainer.transform.position = Vector3.zero;
 
 
-        //define start position for the puzzle container
-        float xPosOffset =  0 - cellWidth * (_puzzleData.puzzleDim[0] / 2);
-        float yPosOffset =  0 - cellHeight * (_puzzleData.puzzleDim[1] / 2);
-
         //getting puzzle elements
         for (int i = 0; i < _puzzleData.puzzleElementData.Length; i++)
         {
@@ -338,13 +334,6 @@ public class SextaLevelEditController : MonoBehaviour, IPuzzleEditorMethods, ILe
         //get puzzle container
         var puzzleContainer = GameObject.Find("PUZZLE CONTAINER");
 
-        //define start position for the puzzle container
-        float cellsize = 1.27f;
-        // The new tile takes the old one's place, which already holds the hex offsets and column
-        // sinking from InstantiatePuzzle.
-        float xPosOffset = 0 - cellsize * (puzzleData.puzzleDim[0] / 2);
-        float yPosOffset = 0 - cellsize * (puzzleData.puzzleDim[1] / 2);
-
         List<PuzzleElementType> elttype = _elementData.elementType;
         string skinKey = "random";
         GameObject elementPrefab = skinManager.GetElementPrefab(new ElementPrefabRequest(elttype, skinKey));
@@ -353,6 +342,8 @@ public class SextaLevelEditController : MonoBehaviour, IPuzzleEditorMethods, ILe
         {
             GameObject newItem = GameObject.Instantiate(elementPrefab);
             newItem.transform.SetParent(puzzleContainer.transform);
+            // The new tile takes the old one's place, which already holds the hex offsets and column
+            // sinking from InstantiatePuzzle.
             newItem.transform.localPosition = source.transform.localPosition;
             IPuzzleElement element = newItem.GetComponent<IPuzzleElement>();
             element.InitializeElement(_elementData);

@@ -34,7 +34,6 @@ public class SmoothCameraControl : MonoBehaviour, ICameraController {
 
 	void Start()
 	{
-		float wRatio = Screen.width / Screen.height;
 		targetScale = PlayerPrefs.GetFloat ("CamScale", 3);
 		cam.orthographicSize = targetScale;
 		mouseControl = false;

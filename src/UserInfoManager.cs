@@ -142,9 +142,7 @@ public class UserInfoManager : MonoBehaviour {
 
     void SaveUserStats(UserData _userData)
     {
-        string temp = TypeToString<UserData>(_userData);
-
-        PlayerPrefs.SetString("User data", temp);
+        PlayerPrefs.SetString("User data", TypeToString<UserData>(_userData));
     }
 
     void LoadUserStats()
@@ -170,21 +168,18 @@ public class UserInfoManager : MonoBehaviour {
         {
             formater.Serialize(memoryStream, ht);
             byte[] bytesArray = memoryStream.ToArray();
-            string temp = System.Convert.ToBase64String(bytesArray);
-            return temp;
+            return System.Convert.ToBase64String(bytesArray);
         }
     }
 
     T TypeFromString<T>(string s)
     {
-        string tmp = s;
-
         if (s == string.Empty)
         {
             return default(T);
         }
      
-        var bytesArray = System.Convert.FromBase64String(tmp);
+        var bytesArray = System.Convert.FromBase64String(s);
         using (MemoryStream memoryStream = new MemoryStream(bytesArray))
         {
             BinaryFormatter formater = new BinaryFormatter();
