@@ -31,8 +31,8 @@ public class BlocksList : MonoBehaviour, IUniversalList<UniversalSlotComponent>,
 		blocksNum = 0;
 		// Ceiling division: 13 values at 6 per block leave a remainder of 1, giving 3 blocks; 12
 		// values give 2. elementsPerBlock must not be zero.
-		float cint = _slotsData.storedVals.Count % elementsPerBlock;
-		if(Mathf.Abs(cint) < 0.05f){
+		float remainder = _slotsData.storedVals.Count % elementsPerBlock;
+		if(Mathf.Abs(remainder) < 0.05f){
 			blocksNum = _slotsData.storedVals.Count / elementsPerBlock;
 		}else {
 			blocksNum = (_slotsData.storedVals.Count / elementsPerBlock) + 1;

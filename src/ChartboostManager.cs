@@ -283,10 +283,10 @@ public class ChartboostManager : MonoBehaviour, IAdManager {
     /// <summary>
     /// The int from Chartboost is passed through unchanged as the reward amount.
     /// </summary>
-    public void CompletedRewardedVideoView(CBLocation location, int _arg) {
-        Debug.Log("video completed with arg " + _arg);
+    public void CompletedRewardedVideoView(CBLocation location, int _reward) {
+        Debug.Log("video completed with arg " + _reward);
         if (CompletedRewardVideo != null) {
-            CompletedRewardVideo(_arg);
+            CompletedRewardVideo(_reward);
         }
     }
 

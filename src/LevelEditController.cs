@@ -363,7 +363,7 @@ public class LevelEditController : MonoBehaviour, IPuzzleEditorMethods, ILevelPl
 
         List<IPuzzleElement> list = new List<IPuzzleElement>();
         IntID loc = _element.id;
-        IntID[] equation = new IntID[4]
+        IntID[] lookupArea = new IntID[4]
         {
 
                     new IntID(loc.x , loc.y + 1),
@@ -374,10 +374,10 @@ public class LevelEditController : MonoBehaviour, IPuzzleEditorMethods, ILevelPl
 
         for (int b = 0; b < 4; b++)
         {
-            if (equation[b].x < puzzleData.puzzleDim[0] && equation[b].y < puzzleData.puzzleDim[1] && equation[b].x >= 0 && equation[b].y >= 0 && puzzleElementsMatrix[equation[b].x, equation[b].y] != null)
+            if (lookupArea[b].x < puzzleData.puzzleDim[0] && lookupArea[b].y < puzzleData.puzzleDim[1] && lookupArea[b].x >= 0 && lookupArea[b].y >= 0 && puzzleElementsMatrix[lookupArea[b].x, lookupArea[b].y] != null)
             {
-                list.Add(puzzleElementsMatrix[equation[b].x, equation[b].y]);
-                _element.neighSideDict.Add(equation[b], b);
+                list.Add(puzzleElementsMatrix[lookupArea[b].x, lookupArea[b].y]);
+                _element.neighSideDict.Add(lookupArea[b], b);
             }
         }
         IPuzzleElement[] neighbours = new IPuzzleElement[list.Count];
@@ -456,17 +456,17 @@ public class LevelEditController : MonoBehaviour, IPuzzleEditorMethods, ILevelPl
     /// </summary>
     public PuzzleData GetPuzzleData()
     {
-        PuzzleData puzleData = new PuzzleData();
-        puzleData.puzzleDim = puzzleData.puzzleDim;
-        puzleData.puzzleElementData = new PuzzleElementData[elements.Length];
+        PuzzleData result = new PuzzleData();
+        result.puzzleDim = puzzleData.puzzleDim;
+        result.puzzleElementData = new PuzzleElementData[elements.Length];
 
         for (int i = 0; i < elements.Length; i++)
         {
-            puzleData.puzzleElementData[i] = new PuzzleElementData();
-            puzleData.puzzleElementData[i].SaveData(elements[i].element, "default");
+            result.puzzleElementData[i] = new PuzzleElementData();
+            result.puzzleElementData[i].SaveData(elements[i].element, "default");
         }
 
-        return puzleData;
+        return result;
     }
 
     public IPuzzleElement[] GetPuzzleElementsArray()

@@ -269,17 +269,17 @@ public class LevelPlayController : MonoBehaviour, ILevelPlayController<EditableE
     /// </summary>
     public PuzzleData GetPuzzleData()
     {
-        PuzzleData puzleData = new PuzzleData();
-        puzleData.puzzleDim = puzzleData.puzzleDim;
-        puzleData.puzzleElementData = new PuzzleElementData[elements.Length];
+        PuzzleData result = new PuzzleData();
+        result.puzzleDim = puzzleData.puzzleDim;
+        result.puzzleElementData = new PuzzleElementData[elements.Length];
 
         for (int i = 0; i < elements.Length; i++)
         {
-            puzleData.puzzleElementData[i] = new PuzzleElementData();
-            puzleData.puzzleElementData[i].SaveData(elements[i].element, "default");
+            result.puzzleElementData[i] = new PuzzleElementData();
+            result.puzzleElementData[i].SaveData(elements[i].element, "default");
         }
 
-        return puzleData;
+        return result;
     }
 
     public IPuzzleElement[] GetPuzzleElementsArray()

@@ -189,12 +189,12 @@ public class OnlineLevelManager : Photon.PunBehaviour, INetworkAdapter
         // senderid is the Photon actor number, passed on as text in the player ID.
         if (eventcode == 1)
         {
-            var instantiateData = (byte[])content;
+            var stateBytes = (byte[])content;
             GameStateUpdate updateMessage = new GameStateUpdate();
             updateMessage.playerID = senderid.ToString();
             // Only the first byte is read, matching the single-byte payload from
             // DistribureGameState.
-            updateMessage.ConnectedNodes = System.Convert.ToInt32(instantiateData[0]);
+            updateMessage.ConnectedNodes = System.Convert.ToInt32(stateBytes[0]);
 
             if (OnGameStateUpdate != null)
             {

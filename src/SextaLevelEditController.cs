@@ -75,10 +75,10 @@ public class SextaLevelEditController : MonoBehaviour, IPuzzleEditorMethods, ILe
     public void InstantiatePuzzle(PuzzleData _puzzleData)
     {
         //Destroy all
-        var willDestroy = GameObject.Find("PUZZLE CONTAINER");
-        if (willDestroy != null)
+        var containerObject = GameObject.Find("PUZZLE CONTAINER");
+        if (containerObject != null)
         {
-            Destroy(willDestroy);
+            Destroy(containerObject);
         }
         //copy field type data
         IPuzzleElement[] generatedPuzzleElements = new IPuzzleElement[_puzzleData.puzzleElementData.Length];
@@ -144,14 +144,14 @@ public class SextaLevelEditController : MonoBehaviour, IPuzzleEditorMethods, ILe
         puzzleElements = generatedPuzzleElements;
 
         // Indexed by column x, so the board supports at most 20 columns. Each value sinks the
-        // column by that many cells: column 3 moves down by ns[3] = 2 cell heights, column 4 also
-        // by 2, column 5 by 3. Together with the half-cell offset for odd columns, this slants the
-        // columns into a hex layout.
-        int[] ns = new int[]{0, 1, 1, 2, 2, 3, 3, 4,  4,5,  5,6,  6,7,  7,8,  8,9, 9,10 };
+        // column by that many cells: column 3 moves down by columnSinks[3] = 2 cell heights, column
+        // 4 also by 2, column 5 by 3. Together with the half-cell offset for odd columns, this slants
+        // the columns into a hex layout.
+        int[] columnSinks = new int[]{0, 1, 1, 2, 2, 3, 3, 4,  4,5,  5,6,  6,7,  7,8,  8,9, 9,10 };
 
         for (int i = 0; i < generatedPuzzleElements.Length ; i++)
         {
-            generatedPuzzleElements[i].cTransform.position += new Vector3(0,  -ns[generatedPuzzleElements[i].id.x] * cellHeight, 0);
+            generatedPuzzleElements[i].cTransform.position += new Vector3(0,  -columnSinks[generatedPuzzleElements[i].id.x] * cellHeight, 0);
         }
 
         //set near refs (neighbours) to every element, as classes not ref, we cant do this automaticaly
@@ -428,14 +428,14 @@ public class SextaLevelEditController : MonoBehaviour, IPuzzleEditorMethods, ILe
             }
         }
 
-        IPuzzleElement[] ne = new IPuzzleElement[neighbours.Count];
+        IPuzzleElement[] neighbourArray = new IPuzzleElement[neighbours.Count];
 
-        for (int i = 0; i < ne.Length; i++)
+        for (int i = 0; i < neighbourArray.Length; i++)
         {
-            ne[i] = neighbours[i];
+            neighbourArray[i] = neighbours[i];
         }
 
-        _element.neighbours = ne;
+        _element.neighbours = neighbourArray;
     }
 
     private void AdjustConnectionToType(IPuzzleElement _puzzleElement)
