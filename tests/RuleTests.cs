@@ -6,7 +6,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules the jobs rest on: charge, shapes, tiers, countdown, finish, coins, rewards, bars, network packets.</summary>
+/// <summary>The rules the game rests on: charge, shapes, tiers, countdown, finish, coins, rewards, bars, network packets.</summary>
 public class RuleTests : GameFixture
 {
     static NonMonoSquarePuzzleElement DeadEnd()

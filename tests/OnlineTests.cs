@@ -7,9 +7,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The online lobby (Photon stand-in) and a match between two copies over the relay.</summary>
-public class OnlineJobTests : GameFixture
+public class OnlineTests : GameFixture
 {
-    public OnlineJobTests()
+    public OnlineTests()
     {
         Environment.SetEnvironmentVariable("GAME_RELAY_ADDRESS", "127.0.0.1:" + (47850 + Environment.ProcessId % 100));
     }

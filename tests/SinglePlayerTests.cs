@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The single-player jobs, run as a player runs them through the host's commands.</summary>
-public class SinglePlayerJobTests : GameFixture
+/// <summary>Single-player play, run as a player runs it through the host's commands.</summary>
+public class SinglePlayerTests : GameFixture
 {
     [Fact]
     public void LaunchCreatesThePlayerAndASecondRunRestoresIt()

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>In-level help, purchases, sign-in and leaderboard, invites, ads, recording, camera and sound.</summary>
-public class ServicesJobTests : GameFixture
+public class ServicesTests : GameFixture
 {
     void LaunchRandomSingle()
     {
