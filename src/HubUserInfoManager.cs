@@ -89,7 +89,7 @@ public class HubUserInfoManager : MonoBehaviour, IUserInfoManager<HubPlayerData>
         string prefsString = PlayerPrefs.GetString(_key, string.Empty);
 
         if (prefsString == string.Empty)
-            return returnList; ;
+            return returnList;
 
         Debug.Log(prefsString);
         string[] dataArray = prefsString.Split(',');
@@ -133,7 +133,7 @@ public class HubUserInfoManager : MonoBehaviour, IUserInfoManager<HubPlayerData>
         Debug.Log("Get data from platerPrefs: " + prefsString);
 
         if (prefsString == string.Empty)
-            return returnList; ;
+            return returnList;
 
         Debug.Log(prefsString);
         string[] dataArray = prefsString.Split(';');

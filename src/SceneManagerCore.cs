@@ -65,7 +65,7 @@ public class SceneManagerCore : MonoBehaviour {
             _shadow1.ShowShadow(0f, 1f, t);
             while (_shadow1.active)
             {
-                yield return new WaitForFixedUpdate(); ;
+                yield return new WaitForFixedUpdate();
             }
 
 

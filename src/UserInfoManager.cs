@@ -65,7 +65,7 @@ public class UserInfoManager : MonoBehaviour {
         string prefsString = PlayerPrefs.GetString(_key, string.Empty);
 
         if (prefsString == string.Empty)
-            return returnList; ;
+            return returnList;
 
         Debug.Log(prefsString);
         string[] dataArray = prefsString.Split(',');
@@ -109,7 +109,7 @@ public class UserInfoManager : MonoBehaviour {
         Debug.Log("Get data from platerPrefs: " + prefsString);
 
         if (prefsString == string.Empty)
-            return returnList; ;
+            return returnList;
 
         Debug.Log(prefsString);
         string[] dataArray = prefsString.Split(';');
