@@ -144,9 +144,9 @@ public class SextaLevelEditController : MonoBehaviour, IPuzzleEditorMethods, ILe
         puzzleElements = generatedPuzzleElements;
 
         // Indexed by column x, so the board supports at most 20 columns. Each value sinks the
-        // column by that many cells: column 3 moves down by columnSinks[3] = 2 cell heights, column
-        // 4 also by 2, column 5 by 3. Together with the half-cell offset for odd columns, this slants
-        // the columns into a hex layout.
+        // column by that many cells: column 3 moves down by columnSinks[3] = 2 cell heights,
+        // column 4 also by 2, column 5 by 3. Together with the half-cell offset for odd columns,
+        // this slants the columns into a hex layout.
         int[] columnSinks = new int[]{0, 1, 1, 2, 2, 3, 3, 4,  4,5,  5,6,  6,7,  7,8,  8,9, 9,10 };
 
         for (int i = 0; i < generatedPuzzleElements.Length ; i++)
@@ -342,8 +342,8 @@ public class SextaLevelEditController : MonoBehaviour, IPuzzleEditorMethods, ILe
         {
             GameObject newItem = GameObject.Instantiate(elementPrefab);
             newItem.transform.SetParent(puzzleContainer.transform);
-            // The new tile takes the old one's place, which already holds the hex offsets and column
-            // sinking from InstantiatePuzzle.
+            // The new tile takes the old one's place, which already holds the hex offsets and
+            // column sinking from InstantiatePuzzle.
             newItem.transform.localPosition = source.transform.localPosition;
             IPuzzleElement element = newItem.GetComponent<IPuzzleElement>();
             element.InitializeElement(_elementData);
